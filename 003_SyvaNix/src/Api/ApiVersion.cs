@@ -1,0 +1,7 @@
+namespace SyvaNix.Api
+{
+    public enum ApiVersion
+    {
+        V1
+    }
+}

@@ -1,0 +1,8 @@
+namespace SyvaNix.Controls
+{
+    public enum FloatingActionButtonSize
+    {
+        Normal,
+        Mini
+    }
+}

@@ -1,0 +1,5 @@
+namespace SyvaNix.Controls
+{
+    public delegate void NavigationItemSelectedEventHandler(object sender, NavigationItemSelectedEventArgs e);
+
+}

@@ -1,0 +1,8 @@
+namespace SyvaNix.Controls
+{
+	public enum PollType
+	{
+		YesOrNot,
+		Numeric
+	}
+}

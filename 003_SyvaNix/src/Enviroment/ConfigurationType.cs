@@ -1,0 +1,9 @@
+namespace SyvaNix.Enviroment
+{
+    public enum ConfigurationType
+    {
+        Production,
+        Development,
+        Test
+    }
+}

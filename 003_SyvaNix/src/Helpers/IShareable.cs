@@ -1,0 +1,7 @@
+namespace SyvaNix.Helpers
+{
+    public interface IShareable
+    {
+        void OpenShareIntent (string textToShare);
+    }
+}

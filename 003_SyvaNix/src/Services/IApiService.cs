@@ -1,0 +1,7 @@
+namespace SyvaNix.Services
+{
+    public interface IApiService<T>
+	{
+		T GetApi(Fusillade.Priority priority);
+	}
+}

@@ -1,0 +1,7 @@
+namespace SyvaNix.Services
+{
+    public interface IFileService
+    {
+        byte[] GetBytes(string path);
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyvaNix.Services
+{
+    public interface INavigationHelper
+    {
+        void NavigateToHomeScreen();
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyvaNix.Services
+{
+    public interface IOpenWebUri
+    {
+        void Open(string url, string queryString);
+    }
+}
