@@ -1,0 +1,10 @@
+namespace ViewModels
+{
+    /// <summary>
+    /// One product line of a consumable order.
+    /// </summary>
+    public class ConsumableOrderDetailViewModel
+    {
+        public string ProductName { get; set; }
+    }
+}
