@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace DorleDex.ModelsPCL.Models
@@ -16,5 +18,10 @@ namespace DorleDex.ModelsPCL.Models
         public string StageDate { get; set; }
         [XmlElement(ElementName = "descri_etapa")]
         public string StageDescription { get; set; }
+        /// <summary>
+        /// StageDate read as a date, to put stages in order.
+        /// </summary>
+        [XmlIgnore]
+        public DateTime StageDateTime => DateTime.Parse(StageDate, CultureInfo.InvariantCulture);
     }
 }

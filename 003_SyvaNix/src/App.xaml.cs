@@ -13,6 +13,7 @@ using Com.OneSignal;
 using SyvaNix.Services;
 using Prism.Unity;
 using Acr.UserDialogs;
+using SyvaNix.Helpers;
 
 namespace SyvaNix
 {
@@ -76,6 +77,10 @@ namespace SyvaNix
             OneSignal.Current.StartInit(Config.OneSignalKey)
                 .HandleNotificationOpened(HandleNotificationOpened)
                 .EndInit();
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
         }
 
         protected override void OnStart()

@@ -3,9 +3,10 @@ using Xamarin.Forms;
 namespace SyvaNix.Controls
 {
     /// <summary>
-    /// Empty subclass that gives platform renderers a distinct type to target.
+    /// Empty subclass that gives platform renderers a distinct type to target: an entry drawn
+    /// over a line.
     /// </summary>
-    public class CustomEntryControl : Entry
+    public class CustomLineEntryControl : Entry
     {
     }
 }

@@ -1,7 +1,8 @@
+using System;
 using System.Diagnostics;
 using SyvaNix.Api;
 
-namespace SyvaNix.Enviroment
+namespace SyvaNix
 {
     public class Config
     {
@@ -9,17 +10,17 @@ namespace SyvaNix.Enviroment
         public const string AppName = "Zona Comercios Banco Brivetro";
 
         /// <summary>
-        /// Decided at runtime: Development only while a debugger is attached, otherwise Test, even
-        /// in release builds.
+        /// Decided at runtime: Dev only while a debugger is attached, otherwise Testing, even in
+        /// release builds.
         /// </summary>
         public static ConfigurationType ConfigurationType
         {
             get
             {
                 if (Debugger.IsAttached)
-                    return ConfigurationType.Development;
+                    return ConfigurationType.Dev;
 
-                return ConfigurationType.Test;
+                return ConfigurationType.Testing;
             }
         }
 
@@ -28,5 +29,19 @@ namespace SyvaNix.Enviroment
         /// Fixed; every caller reading this gets V1.
         /// </summary>
         public static ApiVersion ApiVersion => ApiVersion.V1;
+
+        /// <summary>
+        /// The server's address, from the setting SYVANIX_API_URL; always ends with a slash.
+        /// </summary>
+        public static string ApiUrl => (Environment.GetEnvironmentVariable("SYVANIX_API_URL") ?? "http://localhost:5080/").TrimEnd('/') + "/";
+
+        /// <summary>
+        /// Root of the server's web pages, such as the payment page.
+        /// </summary>
+        public static string UrlRoot => ApiUrl;
+
+        public const string OneSignalKey = "5e1d2c4a-9b7f-4e0a-8c3d-6f2b1a7e9d40";
+
+        public const string TermsAndCondition = "By using Zona Comercios you agree that Banco Brivetro processes the data of your shop and its users to provide the services of this app: incidences, technical attention, supplies orders, messages and ticket requests. Keep your password secret; the bank will never ask for it.";
     }
 }

@@ -26,8 +26,9 @@ namespace SyvaNix.Model
 
         /// <summary>
         /// Throws NullReferenceException when StatusName is missing or null in the JSON. ToUpper
-        /// uses the current culture.
+        /// uses the current culture. Kept out of serialized output, where Status may be null.
         /// </summary>
+        [JsonIgnore]
         public string UpperCaseStatus { get { return Status.ToUpper(); } }
 
 		[JsonProperty("Reason")]

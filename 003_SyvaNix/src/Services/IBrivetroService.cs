@@ -24,10 +24,10 @@ namespace SyvaNix.Services
         Task<HttpResponseMessage> AcceptTermsAndCondition([Header("Authorization")] string authorization, int userid);
 
         [Post("/v1/technicalattention/technicalattention/cancel")]
-        Task<HttpResponseMessage> CancelOperativeAttention([Header("Authorization")]string authorization, [Body] CancelAttention data);
+        Task<HttpResponseMessage> CancelOperativeAttention([Header("Authorization")]string authorization, [Body] CancelTechnicalAttentionViewModel data);
 
         [Post("/v1/incidence/cancelincidence")]
-        Task<HttpResponseMessage> CancelIncidence([Header("Authorization")]string authorization, [Body] CancelIncidence data);
+        Task<HttpResponseMessage> CancelIncidence([Header("Authorization")]string authorization, [Body] CancelIncidenceViewModel data);
 
         [Get("/v1/config/getconfig/{key}")]
         Task<HttpResponseMessage> GetConfig([AliasAs("key")] string key, [Header("Authorization")]string authorization);
@@ -57,7 +57,7 @@ namespace SyvaNix.Services
         Task<HttpResponseMessage> GetSuppliesRequestDetail([Header("Authorization")]string authorization, int id);
 
         [Post("/v1/consumableorder/order")]
-        Task<HttpResponseMessage> CreateNewSupplieRequest([Header("Authorization")] string authorization, [Body] NewConsumableOffice data);
+        Task<HttpResponseMessage> CreateNewSupplieRequest([Header("Authorization")] string authorization, [Body] NewConsumableOfficeViewModel data);
 
         [Get("/v1/bsflexipayment/flexipaymentlist")]
         Task<HttpResponseMessage> GetFlexiPlaymentList([Header("Authorization")]string authorization);
@@ -102,7 +102,7 @@ namespace SyvaNix.Services
         Task<HttpResponseMessage> SendUserInvitation([Header("Authorization")]string authorization, string phoneNumber);
 
         [Patch("/v1//user/changestatus")]
-        Task<HttpResponseMessage> UpdateUserStatus([Header("Authorization")] string authorization, [Body]ChangeStatus data);
+        Task<HttpResponseMessage> UpdateUserStatus([Header("Authorization")] string authorization, [Body]UserChangeStatusViewModel data);
 
         [Get("/v1/user/resendpassword/{id}")]
         Task<HttpResponseMessage> ResendPassoword([Header("Authorization")] string authorization, int id);
@@ -126,10 +126,10 @@ namespace SyvaNix.Services
         Task<HttpResponseMessage> SendTechnicalPoll([Header("Authorization")] string authorization, [Body] SurveyTechnical data);
 
         [Post("/v1/technicalattention/technicalattention/create")]
-        Task<HttpResponseMessage> CreateOparativeAttention([Header("Authorization")]string authorization, [Body] SyvaNix.Model.NewTechnicalAttention data);
+        Task<HttpResponseMessage> CreateOparativeAttention([Header("Authorization")]string authorization, [Body] SyvaNix.Model.TechnicalAttention data);
 
         [Post("/v1/technicalattention/technicalattention/update")]
-        Task<HttpResponseMessage> UpdateAttention([Header("Authorization")] string authorization, [Body] UpdateAttention data);
+        Task<HttpResponseMessage> UpdateAttention([Header("Authorization")] string authorization, [Body] UpdateTechnicalAttentionViewModel data);
 
         [Post("/v1/user/disableuser/{userId}")]
         Task<HttpResponseMessage> DisableUser([Header("Authorization")] string authorization, int userId);

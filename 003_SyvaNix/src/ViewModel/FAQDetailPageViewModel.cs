@@ -5,6 +5,7 @@ using SyvaNix.Services;
 using SyvaNix.ViewModels;
 using SyvaNix.Helpers;
 using SyvaNix.Model;
+using ViewModels;
 
 namespace SyvaNix.ViewModel
 {
@@ -14,8 +15,8 @@ namespace SyvaNix.ViewModel
     /// </summary>
     public class FAQDetailPageViewModel : BasePageViewModel, INavigationAware
     {
-        private FAQ _data;
-        public FAQ Data
+        private FaqViewModel _data;
+        public FaqViewModel Data
         {
             get
             {
@@ -41,7 +42,7 @@ namespace SyvaNix.ViewModel
         {
                 _navigationService = navigationService;
                 _pageDialogService = dialogService;
-                NavPosition.Instance.CurrentPage = App.Models.AppPage.FAQPage;
+                NavPosition.Instance.CurrentPage = global::App.Models.AppPage.FAQPage;
 
         }
         public void OnNavigatedFrom(INavigationParameters parameters)
@@ -55,7 +56,7 @@ namespace SyvaNix.ViewModel
             // null.
             if (parameters.ContainsKey("data"))
             {
-                Data = parameters["data"] as FAQ;
+                Data = parameters["data"] as FaqViewModel;
             }
         }
     }

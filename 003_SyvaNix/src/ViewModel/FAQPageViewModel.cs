@@ -14,16 +14,17 @@ using SyvaNix.Model;
 using System.Collections.ObjectModel;
 using System.Net;
 using Newtonsoft.Json;
+using ViewModels;
 
 namespace SyvaNix.ViewModel
 {
     public class FAQPageViewModel : BasePageViewModel
     {
         private DelegateCommand _getDataCommand;
-        private ObservableCollection<Grouping<string, FAQ>> _fAQList;
+        private ObservableCollection<Grouping<string, FaqViewModel>> _fAQList;
         private bool _isListVisible = true;
-        private DelegateCommand<FAQ> _onItemSelectedCommand;
-        private FAQ _fAQSelected;
+        private DelegateCommand<FaqViewModel> _onItemSelectedCommand;
+        private FaqViewModel _fAQSelected;
 
         public DelegateCommand GetDataCommand
         {
@@ -44,7 +45,7 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        public ObservableCollection<Grouping<string, FAQ>> FAQList
+        public ObservableCollection<Grouping<string, FaqViewModel>> FAQList
         {
             get
             {
@@ -65,7 +66,7 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        public DelegateCommand<FAQ> OnItemSelectedCommand
+        public DelegateCommand<FaqViewModel> OnItemSelectedCommand
         {
             get
             {
@@ -107,7 +108,7 @@ namespace SyvaNix.ViewModel
         /// Setting a non-null value immediately runs OnItemSelectedCommand, so list selection alone
         /// triggers navigation; setting null only clears it.
         /// </summary>
-        public FAQ FAQSelected
+        public FaqViewModel FAQSelected
         {
             get
             {
@@ -138,16 +139,16 @@ namespace SyvaNix.ViewModel
         {
                 _navigationService = navigationService;
                 _pageDialogService = dialogService;
-                NavPosition.Instance.CurrentPage = App.Models.AppPage.FAQPage;
+                NavPosition.Instance.CurrentPage = global::App.Models.AppPage.FAQPage;
 
                 // Commands go through RunSafe with false as the second argument, unlike the
                 // simulator's calculation, which passes true.
                 GetDataCommand = new DelegateCommand(async () => await RunSafe(DoRetrieveData(), false));
-                OnItemSelectedCommand = new DelegateCommand<FAQ>(async (param) => await RunSafe(OnItemSelectedAsync(param), false));
+                OnItemSelectedCommand = new DelegateCommand<FaqViewModel>(async (param) => await RunSafe(OnItemSelectedAsync(param), false));
 
         }
 
-        public async Task OnItemSelectedAsync(FAQ param)
+        public async Task OnItemSelectedAsync(FaqViewModel param)
         {
             // IsBusy is set here, not in RunSafe; if navigation throws, the reset below is
             // skipped.
@@ -179,11 +180,11 @@ namespace SyvaNix.ViewModel
 
                 // Sorting before grouping keeps categories in ascending order, since GroupBy keeps
                 // first-seen order.
-                IEnumerable<Grouping<string, FAQ>> sortedData = (await Task.Run(() => { return JsonConvert.DeserializeObject<RootObjectList<FAQ>>(resp); }))
+                IEnumerable<Grouping<string, FaqViewModel>> sortedData = (await Task.Run(() => { return JsonConvert.DeserializeObject<RootObjectList<FaqViewModel>>(resp); }))
                                                           .Data.OrderBy(data => data.Category).GroupBy(data => data.Category)
-                                                          .Select(contactGroup => new Grouping<string, FAQ>(contactGroup.Key, contactGroup));
+                                                          .Select(contactGroup => new Grouping<string, FaqViewModel>(contactGroup.Key, contactGroup));
 
-                FAQList = new ObservableCollection<Grouping<string, FAQ>>(sortedData);
+                FAQList = new ObservableCollection<Grouping<string, FaqViewModel>>(sortedData);
                 // Hides the list when the server returns no FAQs, so an empty screen is not shown
                 // as an empty list.
                 IsListVisible = (FAQList != null && FAQList.Count > 0) ? true : false;

@@ -90,7 +90,7 @@ namespace SyvaNix.ViewModel
         {
                 _navigationService = navigationService;
                 _pageDialogService = dialogService;
-                NavPosition.Instance.CurrentPage = App.Models.AppPage.FlexiPaymentSimulatorPage;
+                NavPosition.Instance.CurrentPage = global::App.Models.AppPage.FlexiPaymentSimulatorPage;
 
                 NextCommand = new DelegateCommand(NextAsync);
                 CalculateFlexiPaymentCommand = new DelegateCommand(async () => await RunSafe(GetFlexiPlaymentList(), true));

@@ -18,6 +18,7 @@ using SyvaNix.Models;
 using SyvaNix.Resx;
 using SyvaNix.Services;
 using SyvaNix.ViewModels;
+using ViewModels;
 
 namespace SyvaNix.ViewModel
 {
@@ -267,14 +268,14 @@ namespace SyvaNix.ViewModel
                    // The prompt title carries the incidence PID so the user can see which one is
                    // being cancelled.
                    var response = await _userDialogs.PromptAsync(msg,
-                        $"{AppResources.Incidence} {element.PID}", "Ok", AppResources.Cancel);
+                        $"{AppResources.Incidence} {element.Pid}", "Ok", AppResources.Cancel);
                     // Only a confirmed prompt sends the request; the typed reason is sent even
                     // when it is empty.
                     if (response.Ok)
                     {
-                        var cancel = new CancelIncidence
+                        var cancel = new CancelIncidenceViewModel
                         {
-                            Pid = element.PID,
+                            Pid = element.Pid,
                             Description = element.Description,
                             ReasonCancelation = response.Text,
                             Commerce = Helpers.Settings.CommerceID
@@ -354,7 +355,7 @@ namespace SyvaNix.ViewModel
             IsItemSelected = false;
         }
 
-        public async Task CancelIncidence(CancelIncidence cancel)
+        public async Task CancelIncidence(CancelIncidenceViewModel cancel)
         {
             var cancelResponse = await ApiManager.CancelIncidence(cancel);
             if (cancelResponse.IsSuccessStatusCode)
@@ -387,7 +388,7 @@ namespace SyvaNix.ViewModel
                 IsBusy = true;
                 // The poll page receives only the PID, while the detail and more information pages
                 // receive the whole incidence.
-                var navigationParams = new NavigationParameters { { "data", element.PID } };
+                var navigationParams = new NavigationParameters { { "data", element.Pid } };
                 await _navigationService.NavigateAsync(new Uri("PollPage", UriKind.Relative), navigationParams, false, true);
                 IsBusy = false;
             }

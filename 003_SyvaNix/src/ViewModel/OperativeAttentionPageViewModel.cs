@@ -19,10 +19,10 @@ using SyvaNix.Models;
 using SyvaNix.Services;
 using SyvaNix.ViewModels;
 
-using Constants = SyvaNix.Helpers.Constants;
 using AppResources = SyvaNix.Resx.AppResources;
 
 using Xamarin.Forms;
+using ViewModels;
 
 namespace SyvaNix.ViewModel
 {
@@ -207,7 +207,7 @@ namespace SyvaNix.ViewModel
                 if (promptResult.Ok)
                 {
 
-                    var cancel = new CancelAttention
+                    var cancel = new CancelTechnicalAttentionViewModel
                     {
                         ReasonCancellation = promptResult.Text,
                         AttentionTicket = element.TicketId
@@ -234,7 +234,7 @@ namespace SyvaNix.ViewModel
             this.IsBusy = false;
         }
 
-        public async System.Threading.Tasks.Task CancelIncidence(CancelAttention cancel)
+        public async System.Threading.Tasks.Task CancelIncidence(CancelTechnicalAttentionViewModel cancel)
         {
             var response = await ApiManager.CancelOperativeAttention(cancel);
 

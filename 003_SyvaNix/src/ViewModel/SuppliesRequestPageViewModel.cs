@@ -19,6 +19,7 @@ using SyvaNix.Models;
 using SyvaNix.Resx;
 using SyvaNix.Services;
 using SyvaNix.ViewModels;
+using ViewModels;
 
 namespace SyvaNix.ViewModel
 {
@@ -62,9 +63,9 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        private ObservableCollection<Supplie> suppliesList;
+        private ObservableCollection<ConsumableOrderViewModel> suppliesList;
 
-        public ObservableCollection<Supplie> Supplies
+        public ObservableCollection<ConsumableOrderViewModel> Supplies
         {
             get { return suppliesList; }
             set
@@ -128,9 +129,9 @@ namespace SyvaNix.ViewModel
         }
 
 
-        DelegateCommand<Supplie> itemSelectedCommand;
+        DelegateCommand<ConsumableOrderViewModel> itemSelectedCommand;
 
-        public DelegateCommand<Supplie> ItemSelectedCommand
+        public DelegateCommand<ConsumableOrderViewModel> ItemSelectedCommand
         {
             get { return itemSelectedCommand; }
             set
@@ -144,9 +145,9 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        private Supplie _itemSelected;
+        private ConsumableOrderViewModel _itemSelected;
 
-        public Supplie ItemSelected
+        public ConsumableOrderViewModel ItemSelected
         {
             get { return _itemSelected; }
             set
@@ -174,11 +175,11 @@ namespace SyvaNix.ViewModel
             _navigationService = navigationService;
             _pageDialogService = dialogService;
             OnNewCommand = new DelegateCommand(CreateNewSupplie);
-            Supplies = new ObservableCollection<Supplie>();
+            Supplies = new ObservableCollection<ConsumableOrderViewModel>();
             // RunSafe wraps the load; DoRetrieveData itself does not touch IsBusy, so a refresh is
             // not blocked by the busy flag.
             GetDataCommand = new DelegateCommand(async () => { await RunSafe(DoRetrieveData()); });
-            ItemSelectedCommand = new DelegateCommand<Supplie>(async (param) => { await OnViewDetail(param); });
+            ItemSelectedCommand = new DelegateCommand<ConsumableOrderViewModel>(async (param) => { await OnViewDetail(param); });
 
         }
 
@@ -186,7 +187,7 @@ namespace SyvaNix.ViewModel
         /// Opens the detail page for one order, passing only its ConsumableOrderId under "data".
         /// IsBusy keeps a double tap from navigating twice.
         /// </summary>
-        public async Task OnViewDetail(Supplie item)
+        public async Task OnViewDetail(ConsumableOrderViewModel item)
         {
             if (IsBusy)
             {
@@ -217,8 +218,8 @@ namespace SyvaNix.ViewModel
             if (resp.IsSuccessStatusCode)
             {
                 string contents = await resp.Content.ReadAsStringAsync();
-                var obj = await Task.Run(() => JsonConvert.DeserializeObject<RootObjectList<Supplie>>(contents));
-                Supplies = new ObservableCollection<Supplie>(obj.Data);
+                var obj = await Task.Run(() => JsonConvert.DeserializeObject<RootObjectList<ConsumableOrderViewModel>>(contents));
+                Supplies = new ObservableCollection<ConsumableOrderViewModel>(obj.Data);
                 // An empty result hides the list, so the view can show its empty state instead.
                 IsListVisible = (Supplies != null && Supplies.Count > 0);
                 // Status 1 maps to the pending label; every other status value gets the sending

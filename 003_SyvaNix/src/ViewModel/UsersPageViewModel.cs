@@ -14,6 +14,7 @@ using SyvaNix.Model;
 using SyvaNix.Resx;
 using SyvaNix.Services;
 using SyvaNix.ViewModels;
+using ViewModels;
 
 namespace SyvaNix.ViewModel
 {
@@ -59,8 +60,8 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        ObservableCollection<Models.User> userList = new ObservableCollection<Models.User>();
-        public ObservableCollection<Models.User> UserList
+        ObservableCollection<UserListViewModel> userList = new ObservableCollection<UserListViewModel>();
+        public ObservableCollection<UserListViewModel> UserList
         {
             get { return userList; }
             set
@@ -74,8 +75,8 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        private DelegateCommand<Models.User> userSelectedCommand;
-        public DelegateCommand<Models.User> UserSelectedCommand
+        private DelegateCommand<UserListViewModel> userSelectedCommand;
+        public DelegateCommand<UserListViewModel> UserSelectedCommand
         {
             get { return userSelectedCommand; }
             set
@@ -89,8 +90,8 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        private DelegateCommand<Models.User> updateUserStatusCommand;
-        public DelegateCommand<Models.User> UpdateUserStatusCommand
+        private DelegateCommand<UserListViewModel> updateUserStatusCommand;
+        public DelegateCommand<UserListViewModel> UpdateUserStatusCommand
         {
             get { return updateUserStatusCommand; }
             set
@@ -104,8 +105,8 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        private DelegateCommand<Models.User> resendPasswordCommand;
-        public DelegateCommand<Models.User> ResendPasswordCommand
+        private DelegateCommand<UserListViewModel> resendPasswordCommand;
+        public DelegateCommand<UserListViewModel> ResendPasswordCommand
         {
             get { return resendPasswordCommand; }
             set
@@ -119,8 +120,8 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        private DelegateCommand<Models.User> deleteUserCommand;
-        public DelegateCommand<Models.User> DeleteUserCommand
+        private DelegateCommand<UserListViewModel> deleteUserCommand;
+        public DelegateCommand<UserListViewModel> DeleteUserCommand
         {
             get { return deleteUserCommand; }
             set
@@ -164,9 +165,9 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        private Models.User _userSelected;
+        private UserListViewModel _userSelected;
 
-        public Models.User UserSelected
+        public UserListViewModel UserSelected
         {
             get { return _userSelected; }
             set
@@ -197,19 +198,19 @@ namespace SyvaNix.ViewModel
             AddUserCommand = new DelegateCommand(AddUser);
 
             GetDataCommand = new DelegateCommand(async () => { await RunSafe(DoRetrieveData()); });
-            UserSelectedCommand = new DelegateCommand<Models.User>(async (param) => { await ElementSelected(param); });
+            UserSelectedCommand = new DelegateCommand<UserListViewModel>(async (param) => { await ElementSelected(param); });
             // Status and password actions pass true to RunSafe while delete does not, so they run
             // with different RunSafe options.
-            UpdateUserStatusCommand = new DelegateCommand<Models.User>(async (param) => { await RunSafe(UpdateUserStatus(param),true); });
-            ResendPasswordCommand = new DelegateCommand<Models.User>(async (param) => { await RunSafe(ResendPassword(param),true); });
-            DeleteUserCommand = new DelegateCommand<Models.User>(async (param) => { await RunSafe(DeleteUser(param)); });
+            UpdateUserStatusCommand = new DelegateCommand<UserListViewModel>(async (param) => { await RunSafe(UpdateUserStatus(param),true); });
+            ResendPasswordCommand = new DelegateCommand<UserListViewModel>(async (param) => { await RunSafe(ResendPassword(param),true); });
+            DeleteUserCommand = new DelegateCommand<UserListViewModel>(async (param) => { await RunSafe(DeleteUser(param)); });
         }
 
         /// <summary>
         /// Asks for confirmation first; declining makes no request. The server call used is
         /// DisableUser, and the list reloads after success.
         /// </summary>
-        public async Task DeleteUser(Models.User user)
+        public async Task DeleteUser(UserListViewModel user)
         {
             if (IsBusy)
             {
@@ -239,7 +240,7 @@ namespace SyvaNix.ViewModel
             }
         }
 
-        public async Task ResendPassword(Models.User user)
+        public async Task ResendPassword(UserListViewModel user)
         {
             if (IsBusy)
             {
@@ -267,13 +268,13 @@ namespace SyvaNix.ViewModel
         /// Sends the inverse of the current IsActivated flag, so the request always flips the state
         /// shown in the list, e.g. an active user is sent false.
         /// </summary>
-        public async Task UpdateUserStatus(Models.User user)
+        public async Task UpdateUserStatus(UserListViewModel user)
         {
             if (IsBusy)
             {
                 return;
             }
-          var obj = new Models.ChangeStatus
+          var obj = new UserChangeStatusViewModel
             {
                 IsActivated = !user.IsActivated,
                 UserId = user.Id
@@ -309,8 +310,8 @@ namespace SyvaNix.ViewModel
             if (resp.IsSuccessStatusCode)
             {
                 var contents = await resp.Content.ReadAsStringAsync();
-                var obj = await Task.Run(() => JsonConvert.DeserializeObject<RootObjectList<Models.User>>(contents));
-                UserList = new ObservableCollection<Models.User>(obj.Data);
+                var obj = await Task.Run(() => JsonConvert.DeserializeObject<RootObjectList<UserListViewModel>>(contents));
+                UserList = new ObservableCollection<UserListViewModel>(obj.Data);
                 // An empty list hides the list view.
                 IsListVisible = (UserList != null && UserList.Count > 0);
             }
@@ -333,7 +334,7 @@ namespace SyvaNix.ViewModel
         /// The first option's text depends on the user's current state, so the match below compares
         /// against that same variable, not a fixed resource.
         /// </summary>
-        public async Task ElementSelected(Models.User user)
+        public async Task ElementSelected(UserListViewModel user)
         {
             var updateUserText = user.IsActivated ? AppResources.DesactiveUser : AppResources.ActiveUser; 
             var action = await _pageDialogService.DisplayActionSheetAsync("", AppResources.Cancel, null, new[]

@@ -14,6 +14,7 @@ using SyvaNix.Model;
 using SyvaNix.Models;
 using SyvaNix.Resx;
 using SyvaNix.Services;
+using ViewModels;
 
 namespace SyvaNix.ViewModels
 {
@@ -59,8 +60,8 @@ namespace SyvaNix.ViewModels
             }
         }
 
-        ShippingInformation shippingInformation = new ShippingInformation();
-        public ShippingInformation ShippingInformation
+        ConsumableOrderShipmentViewModel shippingInformation = new ConsumableOrderShipmentViewModel();
+        public ConsumableOrderShipmentViewModel ShippingInformation
         {
             get { return shippingInformation; }
             set
@@ -276,7 +277,7 @@ namespace SyvaNix.ViewModels
 
             if (!parameters.ContainsKey("ShippingInformation"))
                 return;
-            ShippingInformation = (ShippingInformation)parameters["ShippingInformation"];
+            ShippingInformation = (ConsumableOrderShipmentViewModel)parameters["ShippingInformation"];
         }
     }
 }

@@ -13,6 +13,7 @@ using SyvaNix.Model;
 using SyvaNix.Models;
 using SyvaNix.Resx;
 using SyvaNix.Services;
+using ViewModels;
 
 namespace SyvaNix.ViewModels
 {
@@ -22,8 +23,8 @@ namespace SyvaNix.ViewModels
     /// </summary>
     public class ConfirmationShippingPageViewModel : BasePageViewModel, INavigationAware
 	{
-        ShippingInformation shippingInformation = new ShippingInformation();
-        public ShippingInformation ShippingInformation
+        ConsumableOrderShipmentViewModel shippingInformation = new ConsumableOrderShipmentViewModel();
+        public ConsumableOrderShipmentViewModel ShippingInformation
         {
             get { return shippingInformation; }
             set
@@ -118,7 +119,7 @@ namespace SyvaNix.ViewModels
             // list is kept.
             if (!parameters.ContainsKey("ShippingInformation"))
                 return;
-            ShippingInformation = (ShippingInformation)parameters["ShippingInformation"];
+            ShippingInformation = (ConsumableOrderShipmentViewModel)parameters["ShippingInformation"];
 
             if (!parameters.ContainsKey("ProductIds"))
                 return;

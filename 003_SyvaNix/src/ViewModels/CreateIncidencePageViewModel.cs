@@ -19,6 +19,7 @@ using Xamarin.Forms;
 
 using Plugin.Media;
 using Plugin.Media.Abstractions;
+using DorleDex.ModelsPCL.Models;
 
 
 namespace SyvaNix.ViewModels
@@ -733,7 +734,7 @@ namespace SyvaNix.ViewModels
             if(parameters.ContainsKey("type") && parameters["type"].ToString() == "moreInfo")
             {
                 this.IsInAddMoreInfoMode = true;
-                this.Incidence.PID = (parameters["data"] as IncidenceOrder).PID;
+                this.Incidence.PID = (parameters["data"] as IncidenceOrder).Pid;
             }
         }
     }

@@ -8,7 +8,7 @@ namespace SyvaNix.ViewModels
     using System.Net.Http;
     using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
-    using ModelsPCL;
+    using DorleDex.ModelsPCL.Models;
     using Newtonsoft.Json;
     using Plugin.Media;
     using Plugin.Media.Abstractions;
@@ -17,7 +17,7 @@ namespace SyvaNix.ViewModels
     using Prism.Services;
     using Resx;
     using Services;
-    using ViewModels;
+    using global::ViewModels;
     using Xamarin.Forms;
     using SyvaNix.Helpers;
     using SyvaNix.Model;
@@ -41,9 +41,9 @@ namespace SyvaNix.ViewModels
         private DelegateCommand onRemoveImageCommand;
         private DelegateCommand removeAudioCommand;
 
-        private ObservableCollection<ListReasonVm> reasonList;
-        private ObservableCollection<ListModelTpvVm> tpvModelList;
-        private ObservableCollection<ListTicketVm> listTicket;
+        private ObservableCollection<TechnicalAttentionReasonViewModel> reasonList;
+        private ObservableCollection<Terminal> tpvModelList;
+        private ObservableCollection<TipoTicket> listTicket;
 
         private string timer;
         private bool isPlaying;
@@ -53,11 +53,11 @@ namespace SyvaNix.ViewModels
         private bool isInAddMoreInfoMode;
         private ImageSource imageSelected;
 
-        private ListReasonVm reasonListSelected;
-        private ListModelTpvVm _tpvModelListSelected;
-        private ListTicketVm _listTicketSelected;
+        private TechnicalAttentionReasonViewModel reasonListSelected;
+        private Terminal _tpvModelListSelected;
+        private TipoTicket _listTicketSelected;
         private bool isAudioVisible;
-        private NewTechnicalAttention incidence = new NewTechnicalAttention();
+        private TechnicalAttention incidence = new TechnicalAttention();
 
         /// <summary>
         /// Gets or sets the load pickers data command.
@@ -211,7 +211,7 @@ namespace SyvaNix.ViewModels
         /// Gets or sets the reason list.
         /// </summary>
         /// <value>The reason list.</value>
-        public ObservableCollection<ListReasonVm> ReasonList
+        public ObservableCollection<TechnicalAttentionReasonViewModel> ReasonList
         {
             get => reasonList;
             set
@@ -230,7 +230,7 @@ namespace SyvaNix.ViewModels
         /// Gets or sets the tpv model list.
         /// </summary>
         /// <value>The tpv model list.</value>
-        public ObservableCollection<ListModelTpvVm> TpvModelList
+        public ObservableCollection<Terminal> TpvModelList
         {
             get => tpvModelList;
             set
@@ -249,7 +249,7 @@ namespace SyvaNix.ViewModels
         /// Gets or sets the list ticket.
         /// </summary>
         /// <value>The list ticket.</value>
-        public ObservableCollection<ListTicketVm> ListTicket
+        public ObservableCollection<TipoTicket> ListTicket
         {
             get => listTicket;
             set
@@ -427,7 +427,7 @@ namespace SyvaNix.ViewModels
         /// Gets or sets the incidence.
         /// </summary>
         /// <value>The incidence.</value>
-        public NewTechnicalAttention Incidence
+        public TechnicalAttention Incidence
         {
             get => incidence;
             set
@@ -446,7 +446,7 @@ namespace SyvaNix.ViewModels
         /// Gets or sets the reason list selected.
         /// </summary>
         /// <value>The reason list selected.</value>
-        public ListReasonVm ReasonListSelected
+        public TechnicalAttentionReasonViewModel ReasonListSelected
         {
             get => reasonListSelected;
             set
@@ -468,7 +468,7 @@ namespace SyvaNix.ViewModels
         /// Gets or sets the tpv model list selected.
         /// </summary>
         /// <value>The tpv model list selected.</value>
-        public ListModelTpvVm TpvModelListSelected
+        public Terminal TpvModelListSelected
         {
             get => _tpvModelListSelected;
             set
@@ -489,7 +489,7 @@ namespace SyvaNix.ViewModels
         /// Gets or sets the ticketl list selected.
         /// </summary>
         /// <value>The ticketl list selected.</value>
-        public ListTicketVm TicketlListSelected
+        public TipoTicket TicketlListSelected
         {
             get => _listTicketSelected;
             set
@@ -610,10 +610,10 @@ namespace SyvaNix.ViewModels
                 // Deserializing runs on a worker thread to keep the UI responsive with a large
                 // payload. Data and its three lists must be present, or the constructors below
                 // throw.
-                var result = await Task.Run(() => JsonConvert.DeserializeObject<RootObject<OperativeAttentionPickerData>>(resp)).ConfigureAwait(true);
-                TpvModelList = new ObservableCollection<ListModelTpvVm>(result.Data.ListModelTpvVm);
-                ReasonList = new ObservableCollection<ListReasonVm>(result.Data.ListReasonVm);
-                ListTicket = new ObservableCollection<ListTicketVm>(result.Data.ListTicketVm);
+                var result = await Task.Run(() => JsonConvert.DeserializeObject<RootObject<TechnicalAttentionFormViewModel>>(resp)).ConfigureAwait(true);
+                TpvModelList = new ObservableCollection<Terminal>(result.Data.ListModelTpvVm);
+                ReasonList = new ObservableCollection<TechnicalAttentionReasonViewModel>(result.Data.ListReasonVm);
+                ListTicket = new ObservableCollection<TipoTicket>(result.Data.ListTypeTicket);
             }
             else if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
@@ -687,7 +687,7 @@ namespace SyvaNix.ViewModels
             // model, photo and audio are not sent in this mode.
             if (IsInAddMoreInfoMode)
             {
-                var moreInfo = new SyvaNix.Models.UpdateAttention
+                var moreInfo = new UpdateTechnicalAttentionViewModel
                 {
                     Description = Incidence.Description,
                     TicketId = Incidence.TicketId

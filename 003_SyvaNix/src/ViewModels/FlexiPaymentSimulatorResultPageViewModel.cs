@@ -4,7 +4,7 @@ namespace SyvaNix.ViewModels
     using System.Collections.ObjectModel;
     using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
-    using ModelsPCL;
+    using DorleDex.ModelsPCL.Models;
     using Prism.Commands;
     using Prism.Navigation;
     using Prism.Services;

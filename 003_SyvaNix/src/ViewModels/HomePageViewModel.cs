@@ -12,7 +12,6 @@ using Newtonsoft.Json;
 using System.Net.Http;
 using System.Collections.ObjectModel;
 using Plugin.Settings;
-using SyvaNix.Models.Login;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Acr.UserDialogs;
 

@@ -1,5 +1,5 @@
 using System;
-using DorleDex.Models;
+using DorleDex.ModelsPCL.Models;
 using SyvaNix.Services;
 using Prism.Navigation;
 using System.Threading.Tasks;
@@ -32,7 +32,7 @@ namespace SyvaNix.ViewModels
             // null, reading PID throws before LoadDetail starts.
             GetDataCommand = new DelegateCommand(async () => 
             {
-                await RunSafe(LoadDetail(Incidence.PID));
+                await RunSafe(LoadDetail(Incidence.Pid));
             });
         }
 
@@ -51,7 +51,7 @@ namespace SyvaNix.ViewModels
             }
         }
 
-        public IncidenceDetail IncidenceDetail
+        public Zc_detalleincidencia IncidenceDetail
         {
             get { return _incidenceDetail; }
             set
@@ -75,7 +75,7 @@ namespace SyvaNix.ViewModels
             }
         }
 
-        public ObservableCollection<Stages> Stages
+        public ObservableCollection<Etapa> Stages
         {
             get { return _stages; }
             set
@@ -204,9 +204,9 @@ namespace SyvaNix.ViewModels
 
         #region Private Variables
         IncidenceOrder _incidence = null;
-        IncidenceDetail _incidenceDetail = null;
+        Zc_detalleincidencia _incidenceDetail = null;
         DelegateCommand _getDataCommand;
-        ObservableCollection<Stages> _stages = new ObservableCollection<Models.Stages>();
+        ObservableCollection<Etapa> _stages = new ObservableCollection<Etapa>();
         IApiManager _privateIApiManager;
         string _incidenceTypeName;
         string _modelID;
@@ -231,14 +231,14 @@ namespace SyvaNix.ViewModels
                 var resp = await response.Content.ReadAsStringAsync();
                 // Deserialization runs on a worker thread so a large payload does not block the UI
                 // thread.
-                var data = await Task.Run(() => JsonConvert.DeserializeObject<RootObject<IncidenceDetail>>(resp));
+                var data = await Task.Run(() => JsonConvert.DeserializeObject<RootObject<Zc_detalleincidencia>>(resp));
                 // If the JSON has no Data, IncidenceDetail becomes null and the Stages line below
                 // throws. This also happens when Data is present but its Stages list is null.
                 IncidenceDetail = data.Data;
                 
                 // Stages are shown newest first. For example, stages dated the 3rd, the 1st and
                 // the 2nd are listed as 3rd, 2nd, 1st.
-                Stages = IncidenceDetail.Stages.Any() ? new ObservableCollection<Stages>( IncidenceDetail.Stages.OrderByDescending(s => s.StageDateTime)) : new ObservableCollection<Stages>();
+                Stages = IncidenceDetail.Stages.Any() ? new ObservableCollection<Etapa>( IncidenceDetail.Stages.OrderByDescending(s => s.StageDateTime)) : new ObservableCollection<Etapa>();
                 IsStageListVisible = Stages.Any();
             }
             else if (response.StatusCode == HttpStatusCode.Unauthorized)
@@ -266,11 +266,11 @@ namespace SyvaNix.ViewModels
                     // The detail is awaited before the fields below are copied, so
                     // StageDescription, ReceptionDate and Cantidad can read its result. If the
                     // load fails, they stay null, or 0 for Cantidad.
-                    await RunSafe(LoadDetail(Incidence.PID));
+                    await RunSafe(LoadDetail(Incidence.Pid));
                     IncidenceTypeName = Incidence.IncidenceTypeName;
-                    ModelID = Incidence.ModelID;
+                    ModelID = Incidence.ModelId;
                     Description = Incidence.Description;
-                    Status = Incidence.Description;
+                    Status = Incidence.Status;
                     StageDescription = IncidenceDetail?.StageDescription;
                     ReceptionDate = IncidenceDetail?.ReceptionDate;
                     // Cantidad matches the number of stages loaded, or 0 when there are none.

@@ -4,6 +4,7 @@ using Prism.Navigation;
 using FFImageLoading.Work;
 using Xamarin.Forms;
 using Com.OneSignal.Abstractions;
+using SyvaNix.Helpers;
 
 namespace SyvaNix.ViewModels
 {

@@ -14,7 +14,7 @@ using SyvaNix.Helpers;
 
 using App.Models;
 using global::ViewModels;
-using App.Helpers;
+using SyvaNix.Model;
 using SyvaNix.Models;
 using System.Resources;
 using Com.OneSignal;
@@ -227,7 +227,7 @@ namespace SyvaNix.ViewModels
             {
                 string resp = await response.Content.ReadAsStringAsync();
 
-                ApiResponse<UserViewModel> result = await Task.Run(() => JsonConvert.DeserializeObject<ApiResponse<UserViewModel>>(resp));
+                RootObject<UserViewModel> result = await Task.Run(() => JsonConvert.DeserializeObject<RootObject<UserViewModel>>(resp));
 
                 // Commerce must not be null in the response; its Id and Name are read without a
                 // null check.

@@ -13,10 +13,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using SyvaNix.Model;
 using SyvaNix.Helpers;
-using SyvaNix.Rest;
 using SyvaNix.Resx;
 using Plugin.Settings;
 using System.Net;
+using ViewModels;
 
 namespace SyvaNix.ViewModels
 {
@@ -34,15 +34,15 @@ namespace SyvaNix.ViewModels
             set => SetProperty(ref _getTrainingListCommand, value);
         }
 
-        private ObservableCollection<Training> _trainingList;
-        public ObservableCollection<Training> TrainingList
+        private ObservableCollection<TutorialViewModel> _trainingList;
+        public ObservableCollection<TutorialViewModel> TrainingList
         {
             get => _trainingList;
             set => SetProperty(ref _trainingList, value);
         }
 
-        private ObservableCollection<Training> _trainingOriginalList;
-        public ObservableCollection<Training> TrainingOriginalList
+        private ObservableCollection<TutorialViewModel> _trainingOriginalList;
+        public ObservableCollection<TutorialViewModel> TrainingOriginalList
         {
             get => _trainingOriginalList;
             set => SetProperty(ref _trainingOriginalList, value);
@@ -75,11 +75,11 @@ namespace SyvaNix.ViewModels
                     // manuals whose ModelTpvName matches it exactly.
                     if (value == AppResources.All)
                     {
-                        TrainingList = new ObservableCollection<Training>(TrainingOriginalList);
+                        TrainingList = new ObservableCollection<TutorialViewModel>(TrainingOriginalList);
                     }
                     else
                     {
-                        TrainingList = new ObservableCollection<Training>(TrainingOriginalList.Where(p => p.ModelTpvName == value));
+                        TrainingList = new ObservableCollection<TutorialViewModel>(TrainingOriginalList.Where(p => p.ModelTpvName == value));
                     }
                 }
                 else
@@ -105,8 +105,8 @@ namespace SyvaNix.ViewModels
         }
 
 
-        private Training trainingSelectedFromTrainingList;
-        public Training TrainingSelectedFromTrainingList
+        private TutorialViewModel trainingSelectedFromTrainingList;
+        public TutorialViewModel TrainingSelectedFromTrainingList
         {
             get => trainingSelectedFromTrainingList;
             set
@@ -152,10 +152,10 @@ namespace SyvaNix.ViewModels
                 {
                     string resp = await response.Content.ReadAsStringAsync();
 
-                    RootObjectList<Training> data = await Task.Run(() => JsonConvert.DeserializeObject<RootObjectList<Training>>(resp));
+                    RootObjectList<TutorialViewModel> data = await Task.Run(() => JsonConvert.DeserializeObject<RootObjectList<TutorialViewModel>>(resp));
 
-                    TrainingList = new ObservableCollection<Training>(data.Data);
-                    TrainingOriginalList = new ObservableCollection<Training>(data.Data);
+                    TrainingList = new ObservableCollection<TutorialViewModel>(data.Data);
+                    TrainingOriginalList = new ObservableCollection<TutorialViewModel>(data.Data);
 
                     // The picker entries are each distinct model name, with "All" put first. For
                     // models A, A, B the picker shows All, A, B.
@@ -187,7 +187,7 @@ namespace SyvaNix.ViewModels
 
         }
 
-        void showTrainingDetails(Training data)
+        void showTrainingDetails(TutorialViewModel data)
         {
             try
             {

@@ -1,4 +1,3 @@
-using App.Helpers;
 using App.Models;
 using Prism.Navigation;
 using System.Threading.Tasks;

@@ -15,6 +15,7 @@ using SyvaNix.Models;
 using SyvaNix.Model;
 using SyvaNix.Resx;
 using SyvaNix.Services;
+using ViewModels;
 
 namespace SyvaNix.ViewModels
 {
@@ -335,7 +336,7 @@ namespace SyvaNix.ViewModels
             var selecteditem = BankOfficeListPaging.FirstOrDefault(c => c.IsSelectede);
             // Convert.ToInt32 on a null id gives 0, so a request with no selected branch still
             // goes out with office id 0.
-            var param = new NewConsumableOffice { ProductIds = ProductIds, OfficeId = Convert.ToInt32(selecteditem?.BankOfficeId) };
+            var param = new NewConsumableOfficeViewModel { ProductIds = ProductIds, OfficeId = Convert.ToInt32(selecteditem?.BankOfficeId) };
             var serverResponse = await ApiManager.CreateNewSupplieRequest(param);
             if (serverResponse.IsSuccessStatusCode)
             {
@@ -366,7 +367,7 @@ namespace SyvaNix.ViewModels
             var selecteditem = DefaultBankOffice;
             // Same rule as SendAsync: a missing default branch sends office id 0 rather than
             // failing here.
-            var param = new NewConsumableOffice { ProductIds = ProductIds, OfficeId = Convert.ToInt32(selecteditem?.BankOfficeId) };
+            var param = new NewConsumableOfficeViewModel { ProductIds = ProductIds, OfficeId = Convert.ToInt32(selecteditem?.BankOfficeId) };
             var serverResponse = await ApiManager.CreateNewSupplieRequest(param);
             if (serverResponse.IsSuccessStatusCode)
             {

@@ -13,6 +13,7 @@ using SyvaNix.Model;
 using SyvaNix.Models;
 using SyvaNix.Resx;
 using SyvaNix.Services;
+using DorleDex.ModelsPCL.Models;
 
 namespace SyvaNix.ViewModels
 {
@@ -24,8 +25,8 @@ namespace SyvaNix.ViewModels
     {
         // FIELDS
         private DelegateCommand _getDataCommand;
-        private TechnicalAttentionDetail _operativeAttentionDetail;
-        private ObservableCollection<Stages> _stages = new ObservableCollection<Stages>();
+        private zc_detalleticketsau _operativeAttentionDetail;
+        private ObservableCollection<Etapa> _stages = new ObservableCollection<Etapa>();
         private bool _isStageListVisible = true;
         private int _ticketId;
         private IApiManager _apiManagerValue;
@@ -37,7 +38,7 @@ namespace SyvaNix.ViewModels
 
             _navigationService = navigationService;
             _pageDialogService = dialogService;
-            NavPosition.Instance.CurrentPage = App.Models.AppPage.OperativeAttentionDetail;
+            NavPosition.Instance.CurrentPage = global::App.Models.AppPage.OperativeAttentionDetail;
             _apiManager = apiManager;
 
 
@@ -60,7 +61,7 @@ namespace SyvaNix.ViewModels
 
                 // Deserialization runs on a worker thread so a large payload does not block the UI
                 // thread; the rest of the method resumes on the caller's context.
-                RootObject<TechnicalAttentionDetail> respresultJson = await Task.Run(() => JsonConvert.DeserializeObject<RootObject<TechnicalAttentionDetail>>(resp));
+                RootObject<zc_detalleticketsau> respresultJson = await Task.Run(() => JsonConvert.DeserializeObject<RootObject<zc_detalleticketsau>>(resp));
 
                 OperativeAttentionDetail = respresultJson.Data;
 
@@ -68,9 +69,9 @@ namespace SyvaNix.ViewModels
                 // CloseStage; the Any() branch only picks between a filtered copy and a fresh
                 // empty collection.
                 Stages = OperativeAttentionDetail.Stages.Any()
-                ? new ObservableCollection<Stages>(OperativeAttentionDetail.Stages.Where(s => s.Action != TicketNextState.Cerrar)
+                ? new ObservableCollection<Etapa>(OperativeAttentionDetail.Stages.Where(s => s.Action != TicketNextState.Cerrar)
                     .OrderByDescending(s => s.StageDateTime))
-                : new ObservableCollection<Stages>();
+                : new ObservableCollection<Etapa>();
 
                 // If every stage is a closing stage, the list is empty and gets hidden even though
                 // the ticket has stages.
@@ -107,7 +108,7 @@ namespace SyvaNix.ViewModels
             set { SetProperty(ref _getDataCommand, value); }
         }
 
-        public TechnicalAttentionDetail OperativeAttentionDetail
+        public zc_detalleticketsau OperativeAttentionDetail
         {
             get { return _operativeAttentionDetail; }
             set
@@ -124,7 +125,7 @@ namespace SyvaNix.ViewModels
             }
         }
 
-        public ObservableCollection<Stages> Stages
+        public ObservableCollection<Etapa> Stages
         {
             get { return _stages; }
             set
@@ -141,7 +142,7 @@ namespace SyvaNix.ViewModels
         /// Null until a detail has loaded; if a ticket has several closing stages, the first in
         /// server order is used.
         /// </summary>
-        public Stages CloseStage => OperativeAttentionDetail?.Stages.FirstOrDefault(s => s.Action == TicketNextState.Cerrar);
+        public Etapa CloseStage => OperativeAttentionDetail?.Stages.FirstOrDefault(s => s.Action == TicketNextState.Cerrar);
 
         public bool IsTicketClosed => OperativeAttentionDetail != null
                             && OperativeAttentionDetail.Stages.Any(s => s.Action == TicketNextState.Cerrar);

@@ -81,7 +81,7 @@ namespace SyvaNix.ViewModels
 
             _navigationService = navigationService;
             _pageDialogService = dialogService;
-            NavPosition.Instance.CurrentPage = App.Models.AppPage.PollTechnicalAttention;
+            NavPosition.Instance.CurrentPage = global::App.Models.AppPage.PollTechnicalAttention;
 
             ValidateCommand = new DelegateCommand(async () =>
             {

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
-using static SyvaNix.Helpers.AppDefines;
 using SyvaNix.Helpers;
 
 namespace SyvaNix.ViewModels

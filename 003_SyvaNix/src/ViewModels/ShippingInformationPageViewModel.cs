@@ -9,7 +9,6 @@ using System.Net.Http;
 using System.Reflection;
 using System.Threading.Tasks;
 using SyvaNix.Helpers;
-using SyvaNix.Helpers.ViewModels;
 using SyvaNix.Model;
 using SyvaNix.Models;
 using SyvaNix.Resx;
@@ -17,6 +16,8 @@ using SyvaNix.Services;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using System.Net;
+using ViewModels;
+using DorleDex.ModelsPCL.Models;
 
 namespace SyvaNix.ViewModels
 {
@@ -32,9 +33,9 @@ namespace SyvaNix.ViewModels
 		/// </summary>
 		public static List<int> ProductIds;
 
-		ShippingInformation _shippingInformation = new ShippingInformation();
+		ConsumableOrderShipmentViewModel _shippingInformation = new ConsumableOrderShipmentViewModel();
 
-		public ShippingInformation ShippingInformation
+		public ConsumableOrderShipmentViewModel ShippingInformation
 		{
 			get => _shippingInformation;
 			set
@@ -221,7 +222,7 @@ namespace SyvaNix.ViewModels
 
 				// Replaces the whole ShippingInformation object, so a terminal model picked before
 				// this call completes is lost.
-				var response = await Task.Run(() => JsonConvert.DeserializeObject<ShippingInformation>(responseContent));
+				var response = await Task.Run(() => JsonConvert.DeserializeObject<ConsumableOrderShipmentViewModel>(responseContent));
 				ShippingInformation = response;
 			}
 			else if (responseMessage.StatusCode == HttpStatusCode.Unauthorized)

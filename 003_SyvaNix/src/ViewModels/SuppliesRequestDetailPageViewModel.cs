@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using SyvaNix.Helpers;
-using SyvaNix.Helpers.ViewModels;
 using SyvaNix.Model;
 using SyvaNix.Models;
 using SyvaNix.Services;
@@ -17,6 +16,7 @@ using Xamarin.Forms.Internals;
 using Newtonsoft.Json;
 using SyvaNix.Resx;
 using System.Net;
+using ViewModels;
 
 namespace SyvaNix.ViewModels
 {
@@ -26,9 +26,9 @@ namespace SyvaNix.ViewModels
     /// </summary>
     public class SuppliesRequestDetailPageViewModel : BasePageViewModel, INavigationAware
 	{
-		SuppliesRequestDetail _suppliesRequestDetail;
+		ConsumableOrderViewModel _suppliesRequestDetail;
 
-		public SuppliesRequestDetail SuppliesRequestDetail
+		public ConsumableOrderViewModel SuppliesRequestDetail
 		{
 			get => _suppliesRequestDetail;
 			private set
@@ -40,8 +40,8 @@ namespace SyvaNix.ViewModels
 				RaisePropertyChanged();
 			}
 		}
-        ObservableCollection<ProductDetail> _productList;
-        public ObservableCollection<ProductDetail> ProductList
+        ObservableCollection<ConsumableOrderDetailViewModel> _productList;
+        public ObservableCollection<ConsumableOrderDetailViewModel> ProductList
         {
             get => _productList;
             set
@@ -171,20 +171,20 @@ namespace SyvaNix.ViewModels
 				if (responseMessage.IsSuccessStatusCode)
 				{
 					var responseContent = await responseMessage.Content.ReadAsStringAsync();
-					var myItem = await Task.Run(() => JsonConvert.DeserializeObject<RootObjectList<SuppliesRequestDetail>>(responseContent));
+					var myItem = await Task.Run(() => JsonConvert.DeserializeObject<RootObjectList<ConsumableOrderViewModel>>(responseContent));
 					SuppliesRequestDetail = myItem.Data.First();
 					// The product list is always a fresh collection, empty when the request has no
 					// products.
-					ProductList = SuppliesRequestDetail.ProductDetails.Any() ? new ObservableCollection<ProductDetail>(SuppliesRequestDetail.ProductDetails) : new ObservableCollection<ProductDetail>() ;
+					ProductList = SuppliesRequestDetail.ProductDetails.Any() ? new ObservableCollection<ConsumableOrderDetailViewModel>(SuppliesRequestDetail.ProductDetails) : new ObservableCollection<ConsumableOrderDetailViewModel>() ;
 
 					// Shipped requests show the delivery address; others show the bank office
 					// chosen for pickup.
 					if (SuppliesRequestDetail.IsShipped)
 					{
 						PickupPlace = AppResources.OptionTypeRequest;
-						PostalCode = SuppliesRequestDetail.ShipmentInformation.PostalCode;
-						Address = SuppliesRequestDetail.ShipmentInformation.Address;
-						City = SuppliesRequestDetail.ShipmentInformation.City;
+						PostalCode = SuppliesRequestDetail.ConsumableOrderShipment.PostalCode;
+						Address = SuppliesRequestDetail.ConsumableOrderShipment.Address;
+						City = SuppliesRequestDetail.ConsumableOrderShipment.City;
 						Visible = true;
 					}
 					else

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using SyvaNix.Helpers;
-using SyvaNix.Helpers.ViewModels;
 using SyvaNix.Model;
 using SyvaNix.Models;
 using SyvaNix.Resx;

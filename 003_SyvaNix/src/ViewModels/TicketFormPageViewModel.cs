@@ -15,7 +15,6 @@ using Plugin.Media.Abstractions;
 using Xamarin.Forms;
 using SyvaNix.Helpers;
 using SyvaNix.Models;
-using SyvaNix.Models.Request;
 using SyvaNix.Resx;
 using SyvaNix.Services;
 

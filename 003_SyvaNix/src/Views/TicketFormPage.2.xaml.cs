@@ -118,11 +118,6 @@ namespace SyvaNix.Views
             listPhoto.RowHeight = 110;
             listPhoto.HeightRequest = 110;
 
-            var photoTemplateLoader = new PhotoColumnTemplate();
-            var photoTemplate = new DataTemplate(photoTemplateLoader.LoadDataTemplate);
-            photoTemplateLoader.parentValues = new object[] { photoTemplate, listPhoto, bodyLayout, rootLayout, scrollView, this };
-            photoTemplateLoader.root = this;
-            listPhoto.SetValue(FlowListView.FlowColumnTemplateProperty, photoTemplate);
             bodyLayout.Children.Add(listPhoto);
 
             var cameraLayout = new StackLayout

@@ -1,13 +1,16 @@
+using DLToolkit.Forms.Controls;
 using Xamarin.Forms;
 
 namespace SyvaNix.Views
 {
     public partial class TicketFormPage : ContentPage
     {
+        FlowListView listPhoto;
+
         public TicketFormPage()
         {
             InitializeComponent();
-            // Set after InitializeComponent so listPhoto, declared in the XAML, already exists;
+            // Set after InitializeComponent so listPhoto, which it builds, already exists;
             // assigning it earlier would throw on a null reference.
             listPhoto.FlowColumnTemplate = CreatePhotoTemplate();
         }

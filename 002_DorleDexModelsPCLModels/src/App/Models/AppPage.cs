@@ -30,6 +30,28 @@ namespace App.Models
         Login = 15,
         ChangePassword = 16,
         Tickets = 17,
-        TicketForm = 18
+        TicketForm = 18,
+
+        /// <summary>
+        /// Other names of the pages above, as the view models record them.
+        /// </summary>
+        Account = ChangePassword,
+        INC = Incidences,
+        MyIncidences = Incidences,
+        IncidenceList = IncidencesDetail,
+        CreateOperativeAttention = OperativeConsults,
+        PollTechnicalAttention = OperativeConsults,
+        FAQPage = FAQ,
+        VerifyTechnicion = TechnisianValidation,
+        SuppliesRequest = SuppliesRequests,
+        Supplies = SuppliesRequests,
+        ShippingInfo = SuppliesRequests,
+        ShippymentInformation = SuppliesRequests,
+        Office = SuppliesRequests,
+        SuppliesRequestDetail = SuppliesRequestsDetail,
+        FlexiPaymentSimulatorPage = FlexiPayment,
+        FlexiPaymentsSimulatorResult = FlexiPayment,
+        Training = Manuals,
+        TicketFormPage = TicketForm
     }
 }

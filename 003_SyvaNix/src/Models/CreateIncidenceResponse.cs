@@ -1,0 +1,7 @@
+namespace SyvaNix.Models
+{
+    public class CreateIncidenceResponse
+    {
+        public Incidence Incidence { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyvaNix.Models
+{
+    /// <summary>
+    /// A tile of the home page.
+    /// </summary>
+    public class HomeItem
+    {
+    }
+}
