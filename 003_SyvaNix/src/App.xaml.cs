@@ -81,6 +81,29 @@ namespace SyvaNix
 
         protected override void RegisterTypes(IContainerRegistry containerRegistry)
         {
+            containerRegistry.RegisterInstance(appApi);
+            containerRegistry.Register<IApiManager, ApiManager>();
+            containerRegistry.RegisterInstance(UserDialogs.Instance);
+
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<Views.RootMasterDetailPage, ViewModels.RootMasterDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.IntroductionPage, ViewModels.IntroductionPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.LoginPage, ViewModels.LoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ChangePasswordPage, ViewModels.ChangePasswordPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.HomePage, ViewModels.HomePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.FAQDetailPage, ViewModel.FAQDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.FlexiPaymentSimulatorPage, ViewModel.FlexiPaymentSimulatorPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.MessageDetailPage, ViewModels.MessageDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.PollPage, ViewModel.PollPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.PollTechnicalAttentionPage, ViewModels.PollTechnicalAttentionPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.TechnicianPofilePage, ViewModel.TechnicianPofilePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.TicketFormPage, ViewModels.TicketFormPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.CreateOperativeAttentionPage, ViewModels.CreateOperativeAttentionPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OfficePage, ViewModels.OfficePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ConfirmationProductPage, ViewModels.ConfirmationProductPageViewModel>();
+            containerRegistry.RegisterForNavigation<CreateIncidencePage, ViewModels.CreateIncidencePageViewModel>();
+            containerRegistry.RegisterForNavigation<ShippingInformationPage, ViewModels.ShippingInformationPageViewModel>();
+            containerRegistry.RegisterForNavigation<ConfirmationShippingPage, ViewModels.ConfirmationShippingPageViewModel>();
         }
 
         protected override void OnStart()

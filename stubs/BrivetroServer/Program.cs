@@ -42,6 +42,25 @@ namespace BrivetroServer
     {
         public static int Main(string[] args)
         {
+            var app = Build(args);
+            if (app == null)
+            {
+                return 1;
+            }
+            app.Run();
+            return 0;
+        }
+
+        // Starts the server in this process on the given loopback address (the tests); StopAsync ends it.
+        public static WebApplication Start(string url)
+        {
+            var app = Build(new[] { "--urls", url });
+            app.Start();
+            return app;
+        }
+
+        static WebApplication Build(string[] args)
+        {
             var builder = WebApplication.CreateBuilder(args);
             var urls = builder.Configuration["urls"];
             if (string.IsNullOrEmpty(urls))
@@ -54,7 +73,7 @@ namespace BrivetroServer
                     || !(uri.IsLoopback || (IPAddress.TryParse(uri.Host.Trim('[', ']'), out var ip) && IPAddress.IsLoopback(ip))))
                 {
                     Console.Error.WriteLine($"{url}: this server listens on loopback addresses only");
-                    return 1;
+                    return null;
                 }
             }
             builder.WebHost.UseUrls(urls);
@@ -531,8 +550,7 @@ namespace BrivetroServer
                 return Results.Content(html, "text/html");
             });
 
-            app.Run();
-            return 0;
+            return app;
         }
 
         static void Configure(JsonSerializerOptions o)
