@@ -79,6 +79,9 @@ namespace SyvaNix.Tests
             app.WaitFor<HomePage>();
             Assert.DoesNotContain(AppResources.UsersHome, app.Screen);
             Assert.False((bool)app.ServerLogin("600000002", "bread22")["Data"]["ProvisionalPassword"]);
+
+            app.Restart();
+            app.WaitFor<HomePage>();
         }
 
         [Fact]

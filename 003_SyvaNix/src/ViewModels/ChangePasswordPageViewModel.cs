@@ -120,7 +120,10 @@ namespace SyvaNix.ViewModels
 		{
 			HttpResponseMessage resp = await ApiManager.ChangePassword(Password);
 			if (resp.IsSuccessStatusCode)
+			{
+				Settings.IsChangePasswordRequested = false;
 				await _navigationService.NavigateAsync(new Uri("Renlevex://ZonaComercios/RootMasterDetailPage/NavigationPage/HomePage", UriKind.Absolute), null);
+			}
 			else if (resp.StatusCode == HttpStatusCode.Unauthorized)
 				await OnExpiredSession(null);
 			else
