@@ -91,6 +91,8 @@ namespace SyvaNix
             containerRegistry.RegisterForNavigation<Views.LoginPage, ViewModels.LoginPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.ChangePasswordPage, ViewModels.ChangePasswordPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.HomePage, ViewModels.HomePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.MessagePage, ViewModels.MessagePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.TicketPage, ViewModels.TicketPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.FAQDetailPage, ViewModel.FAQDetailPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.FlexiPaymentSimulatorPage, ViewModel.FlexiPaymentSimulatorPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.MessageDetailPage, ViewModels.MessageDetailPageViewModel>();

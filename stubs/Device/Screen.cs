@@ -1,5 +1,5 @@
 // Host/device stand-in: the phone's screen as text. The shown page, numbered as the user sees it:
-// labels, entries, buttons, pickers, switches, images, toolbar items, views with a tap gesture
+// labels, entries, buttons, pickers, switches, images, web views, toolbar items, views with a tap gesture
 // and list rows (with group headers). Commands act on these numbers.
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,7 @@ namespace DeviceHost
     {
         public int Number { get; set; }
 
-        // label, entry, button, picker, switch, check, image, tap, row, toolbar; group = a list's group header (no number).
+        // label, entry, button, picker, switch, check, image, web, tap, row, toolbar; group = a list's group header (no number).
         public string Kind { get; set; }
         public string Text { get; set; }
         public object Element { get; set; }
@@ -94,6 +94,9 @@ namespace DeviceHost
                     return;
                 case Image image:
                     Add("image", Source(image.Source), image);
+                    return;
+                case WebView web:
+                    Add("web", web.Source is HtmlWebViewSource html ? html.Html : (web.Source as UrlWebViewSource)?.Url, web);
                     return;
             }
             foreach (var child in ((IElementController)e).LogicalChildren)

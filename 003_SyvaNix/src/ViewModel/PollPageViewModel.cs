@@ -23,10 +23,9 @@ namespace SyvaNix.ViewModel
 
         private bool _isListVisible = true;
         /// <summary>
-        /// Starts as true, so any arrival with a "uri" parameter goes to OnExpiredSession right
-        /// away. ValidateToken only ever sets this to true.
+        /// Set by ValidateToken when the session probe answers 401.
         /// </summary>
-        private bool _isExpiredSession = true;
+        private bool _isExpiredSession;
 
         private DelegateCommand _nextCommand;
 
@@ -182,9 +181,8 @@ namespace SyvaNix.ViewModel
             if (parameters.ContainsKey("uri"))
             {
                 UriNotification = (string)parameters["uri"];
-                // Execute does not await ValidateToken, so the check below reads IsExpiredSession
-                // before the config call finishes.
-                ValidateCommand.Execute();
+                // The session probe is awaited, so the check below reads its answer.
+                await ValidateToken();
                 if (IsExpiredSession)
                     await OnExpiredSession(UriNotification);
             }

@@ -22,9 +22,9 @@ namespace SyvaNix.ViewModels
         private DelegateCommand _nextCommand;
         private string _uriNotification;
         /// <summary>
-        /// Starts as true, and nothing in this class sets it to false.
+        /// Set by ValidateToken when the session probe answers 401.
         /// </summary>
-        private bool _isExpiredSession = true;
+        private bool _isExpiredSession;
         private DelegateCommand _validateCommand;
         private SurveyTechnical _satisfactionSurvey = new SurveyTechnical();
 
@@ -150,9 +150,8 @@ namespace SyvaNix.ViewModels
             if (parameters.ContainsKey("uri"))
             {
                 UriNotification = (string)parameters["uri"];
-                // Execute starts ValidateToken but does not wait for it, so the check on the next
-                // line reads the flag before the request finishes.
-                ValidateCommand.Execute();
+                // The session probe is awaited, so the check below reads its answer.
+                await ValidateToken();
 
                 if (IsExpiredSession)
                     await OnExpiredSession(UriNotification);

@@ -1,0 +1,58 @@
+using SyvaNix.Views;
+using Xunit;
+
+namespace SyvaNix.Tests
+{
+    [Collection("App")]
+    public class NotificationTests
+    {
+        static AppHost SignedIn()
+        {
+            var app = new AppHost();
+            app.SignIn("600000001", "admin1");
+            app.WaitFor<HomePage>();
+            return app;
+        }
+
+        [Fact]
+        public void OpenedNotificationsShowTheirPages()
+        {
+            using var app = SignedIn();
+
+            app.Do("notify {\"NotificationType\":\"MESSAGE\",\"MessageId\":1}");
+            app.WaitFor<MessageDetailPage>();
+            Assert.Contains("Welcome to Zona Comercios", app.Screen);
+
+            app.Do("notify {\"NotificationType\":\"TICKET\"}");
+            app.WaitFor<TicketPage>();
+            Assert.Contains("REQ-0001", app.Screen);
+        }
+
+        [Fact]
+        public void NotificationsWithoutAKnownTypeChangeNothing()
+        {
+            using var app = SignedIn();
+            var home = app.Page;
+
+            app.Do("notify {\"MessageId\":1}");
+            app.Do("notify {\"NotificationType\":\"OFFER\",\"MessageId\":1}");
+
+            Assert.Same(home, app.Page);
+        }
+
+        [Fact]
+        public void AppStartsAtThePendingNotificationTargetOnce()
+        {
+            using var app = SignedIn();
+            app.Do("notify {\"NotificationType\":\"MESSAGE\",\"MessageId\":2}");
+            app.WaitFor<MessageDetailPage>();
+
+            app.Restart();
+            app.WaitFor<MessageDetailPage>();
+            Assert.Contains("New flexi-payment plans", app.Screen);
+
+            app.Restart();
+            app.WaitFor<HomePage>();
+        }
+    }
+}
