@@ -26,8 +26,6 @@ namespace SyvaNix.Tests
             Assert.Contains("From now on you can report incidences", app.Screen);
             app.Do("back");
             app.WaitFor<MessagePage>();
-            app.Tap("Welcome to Zona Comercios");
-            app.WaitFor<MessageDetailPage>();
         }
 
         [Fact]

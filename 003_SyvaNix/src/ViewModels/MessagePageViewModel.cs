@@ -42,9 +42,6 @@ namespace SyvaNix.ViewModels
             set => SetProperty(ref _messageList, value);
         }
 
-        /// <summary>
-        /// Selecting a row opens its message; the selection is cleared on the way, so the same row opens again.
-        /// </summary>
         public MessageListViewModel SelectedMessage
         {
             get => _selectedMessage;
@@ -69,7 +66,6 @@ namespace SyvaNix.ViewModels
 
         async Task OpenMessage(MessageListViewModel message)
         {
-            SelectedMessage = null;
             await _navigationService.NavigateAsync(new Uri("MessageDetailPage", UriKind.Relative), new NavigationParameters { { "data", message.Id } });
         }
     }

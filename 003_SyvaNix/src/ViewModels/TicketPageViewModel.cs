@@ -43,9 +43,6 @@ namespace SyvaNix.ViewModels
             set => SetProperty(ref _ticketList, value);
         }
 
-        /// <summary>
-        /// Selecting a row opens its ticket; the selection is cleared on the way, so the same row opens again.
-        /// </summary>
         public TicketRequestViewModel SelectedTicket
         {
             get => _selectedTicket;
@@ -70,7 +67,6 @@ namespace SyvaNix.ViewModels
 
         async Task OpenTicket(TicketRequestViewModel item)
         {
-            SelectedTicket = null;
             var response = await ApiManager.GetTicket(item.TicketId.ToString());
 
             if (response.IsSuccessStatusCode)
