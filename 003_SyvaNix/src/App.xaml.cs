@@ -104,6 +104,11 @@ namespace SyvaNix
             containerRegistry.RegisterForNavigation<CreateIncidencePage, ViewModels.CreateIncidencePageViewModel>();
             containerRegistry.RegisterForNavigation<ShippingInformationPage, ViewModels.ShippingInformationPageViewModel>();
             containerRegistry.RegisterForNavigation<ConfirmationShippingPage, ViewModels.ConfirmationShippingPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.SuppliesRequestPage, ViewModel.SuppliesRequestPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.SuppliesRequestDetailPage, ViewModels.SuppliesRequestDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.CreateNewSupplieRequestPage, ViewModels.CreateNewSupplieRequestPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.SuppliesRequestTypePage, ViewModels.SuppliesRequestTypePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.FlexiPaymentSimulatorResultPage, ViewModels.FlexiPaymentSimulatorResultPageViewModel>();
         }
 
         protected override void OnStart()

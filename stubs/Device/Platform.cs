@@ -6,19 +6,24 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Prism.Navigation;
+using SyvaNix.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
 namespace DeviceHost
 {
-    public class Platform : IPlatformServices
+    public class Platform : IPlatformServices, IMessaging
     {
+        static readonly HttpClient Browser = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         readonly Thread thread;
         UiContext context;
@@ -139,10 +144,26 @@ namespace DeviceHost
                 Enable(navigation.CurrentPage);
         }
 
-        public void OpenUriAction(Uri uri)
+        // The browser shows the page's text; the payment page then hands back to the app with it, as
+        // the platform does when the browser returns to the app.
+        public async void OpenUriAction(Uri uri)
         {
             Console.WriteLine("browser: " + uri);
             OpenedUris.Add(uri.ToString());
+            string text;
+            try
+            {
+                var html = await Browser.GetStringAsync(uri);
+                text = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, "<[^>]*>", " "), @"\s+", " ").Trim());
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("browser: the page cannot be opened: " + e.Message);
+                return;
+            }
+            Console.WriteLine("browser page: " + text);
+            if (uri.AbsolutePath.EndsWith("/payment/index"))
+                MessagingCenter.Send<IMessaging, string>(this, "PaymentResponse", text);
         }
 
         public void QuitApplication() => Left = true;

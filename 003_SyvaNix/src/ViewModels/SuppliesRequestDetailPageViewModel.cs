@@ -159,6 +159,8 @@ namespace SyvaNix.ViewModels
 		{
 			NavPosition.Instance.CurrentPage = global::App.Models.AppPage.SuppliesRequestDetail;
 			_apiManager = apiManager;
+			_navigationService = navigationService;
+			_pageDialogService = dialogService;
 		}
 
 		public async Task DoRetrieveData(int param)
