@@ -40,7 +40,8 @@ namespace SyvaNix.Tests
             foreach (var (row, page) in new[]
             {
                 (AppResources.TicketsHome, typeof(TicketPage)), (AppResources.Message, typeof(MessagePage)),
-                (AppResources.FlexiPayment, typeof(FlexiPaymentSimulatorPage)), (AppResources.Home, typeof(HomePage))
+                (AppResources.FlexiPayment, typeof(FlexiPaymentSimulatorPage)), (AppResources.SuppliesRequest, typeof(SuppliesRequestPage)),
+                (AppResources.Home, typeof(HomePage))
             })
             {
                 app.Do("menu");
