@@ -97,6 +97,14 @@ namespace SyvaNix
             containerRegistry.RegisterForNavigation<Views.PollPage, ViewModel.PollPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.PollTechnicalAttentionPage, ViewModels.PollTechnicalAttentionPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.TechnicianPofilePage, ViewModel.TechnicianPofilePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.IncidentPage, ViewModel.IncidentPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.IncidenceDetailPage, ViewModels.IncidenceDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OperativeAttentionPage, ViewModel.OperativeAttentionPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OperativeAttentionDetailPage, ViewModels.OperativeAttentionDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.FAQPage, ViewModel.FAQPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ManualsPage, ViewModels.ManualsPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ValidateTechnicianPage, ViewModel.ValidateTechnicianPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.UsersPage, ViewModel.UsersPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.TicketFormPage, ViewModels.TicketFormPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.CreateOperativeAttentionPage, ViewModels.CreateOperativeAttentionPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.OfficePage, ViewModels.OfficePageViewModel>();

@@ -1,0 +1,19 @@
+using SyvaNix.ViewModels;
+using Xamarin.Forms;
+
+namespace SyvaNix.Views
+{
+    public partial class ManualsPage : ContentPage
+    {
+        public ManualsPage()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            (BindingContext as ManualsPageViewModel)?.GetTrainingListCommand.Execute();
+        }
+    }
+}
