@@ -429,8 +429,8 @@ namespace SyvaNix.ViewModel
         {
             try
             {
-                // When the page was opened from a notification, the uri parameter is set and the
-                // list is not fetched at all.
+                // While the page stands under the page a notification opened (its uri parameter is
+                // set), the list is not fetched.
                 if (!string.IsNullOrEmpty(urlNotification))
                 {
                     return;
@@ -488,14 +488,18 @@ namespace SyvaNix.ViewModel
         }
 
         /// <summary>
-        /// Only stores the notification uri; it does not reload the list, so a later GetDataCommand
-        /// call still returns early while the uri is set.
+        /// Stores the notification uri, or clears it when the page is navigated to without one (back
+        /// from the survey), so that the list loads again. It does not reload the list itself.
         /// </summary>
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
             if (parameters.ContainsKey("uri"))
             {
                 urlNotification = (string)parameters["uri"];
+            }
+            else
+            {
+                urlNotification = null;
             }
         }
     }

@@ -345,7 +345,7 @@ namespace SyvaNix.ViewModel
 
         public async System.Threading.Tasks.Task DoRetrieveData()
         {
-            // When the page was opened from a notification uri, the list is not loaded at all.
+            // While the page stands under the page a notification opened, the list is not loaded.
             if (!String.IsNullOrEmpty(urlNotification))
                 return;
 
@@ -396,10 +396,15 @@ namespace SyvaNix.ViewModel
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
             // A "uri" parameter means the page came from a notification. It is stored, and it
-            // suppresses DoRetrieveData.
+            // suppresses DoRetrieveData until the page is navigated to without one (back from the
+            // survey).
             if (parameters.ContainsKey("uri"))
             {
                 urlNotification = (string)parameters["uri"];
+            }
+            else
+            {
+                urlNotification = null;
             }
         }
 
