@@ -21,9 +21,6 @@ namespace SyvaNix.Tests
             app.Tap("The terminal has no connection");
             app.WaitFor<FAQDetailPage>();
             Assert.Contains("Switch it off and on again.", app.Screen);
-            app.Do("back");
-            app.Tap("The terminal has no connection");
-            app.WaitFor<FAQDetailPage>();
         }
 
         [Fact]

@@ -24,6 +24,8 @@ namespace SyvaNix.Tests
 
             app.Tap("#1002");
             Assert.Equal(new[] { AppResources.ViewDetail, AppResources.FillPoll, AppResources.Cancel }, app.Dialog.Buttons);
+            app.Answer(AppResources.Cancel);
+            app.Tap("#1002");
             app.Answer(AppResources.ViewDetail);
             app.WaitFor<OperativeAttentionDetailPage>();
             var screen = app.Screen;

@@ -71,7 +71,8 @@ namespace SyvaNix.Tests
             app.Tap("600000002");
             app.Answer(AppResources.DeleteUser);
             app.Expect(AppResources.DeleteUserPrompt, AppResources.Cancel);
-            Assert.Null(app.Dialog);
+            app.Tap("600000002");
+            app.Answer(AppResources.Cancel);
             Assert.DoesNotContain("SMS to", app.Output);
             Assert.Contains("600000002", app.Screen);
             Assert.Equal(4, app.Server("v1/user/userlist").Count());

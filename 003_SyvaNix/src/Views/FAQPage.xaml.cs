@@ -15,8 +15,5 @@ namespace SyvaNix.Views
             base.OnAppearing();
             (BindingContext as FAQPageViewModel)?.GetDataCommand.Execute();
         }
-
-        // Clears the selection so that the same question can be opened again.
-        void OnItemTapped(object sender, ItemTappedEventArgs e) => ((ListView)sender).SelectedItem = null;
     }
 }
