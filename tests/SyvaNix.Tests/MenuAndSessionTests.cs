@@ -39,9 +39,11 @@ namespace SyvaNix.Tests
 
             foreach (var (row, page) in new[]
             {
-                (AppResources.TicketsHome, typeof(TicketPage)), (AppResources.Message, typeof(MessagePage)),
+                (AppResources.IncidentReport, typeof(IncidentPage)), (AppResources.ValidateTechnician, typeof(ValidateTechnicianPage)),
+                (AppResources.TicketsHome, typeof(TicketPage)), (AppResources.UsersHome, typeof(UsersPage)),
                 (AppResources.FlexiPayment, typeof(FlexiPaymentSimulatorPage)), (AppResources.SuppliesRequest, typeof(SuppliesRequestPage)),
-                (AppResources.Home, typeof(HomePage))
+                (AppResources.FAQHome, typeof(FAQPage)), (AppResources.OperativeAtenttion, typeof(OperativeAttentionPage)),
+                (AppResources.Manuals, typeof(ManualsPage)), (AppResources.Message, typeof(MessagePage)), (AppResources.Home, typeof(HomePage))
             })
             {
                 app.Do("menu");

@@ -1,3 +1,7 @@
+using System.Net.Http;
+using SyvaNix.Helpers;
+using SyvaNix.ViewModel;
+using SyvaNix.ViewModels;
 using SyvaNix.Views;
 using Xunit;
 
@@ -26,6 +30,31 @@ namespace SyvaNix.Tests
             app.Do("notify {\"NotificationType\":\"TICKET\"}");
             app.WaitFor<TicketPage>();
             Assert.Contains("REQ-0001", app.Screen);
+
+            app.Do("notify {\"NotificationType\":\"SATISFACTIONSURVEY\",\"IncidenceId\":\"INC0002\"}");
+            Assert.Equal("INC0002", ((PollPageViewModel)app.WaitFor<PollPage>().BindingContext).SatisfactionSurvey.IncidencePid);
+
+            app.Do("notify {\"NotificationType\":\"TECHNICALATTENTIONSURVEY\",\"TechnicalAttentionId\":1002}");
+            Assert.Equal("1002", ((PollTechnicalAttentionPageViewModel)app.WaitFor<PollTechnicalAttentionPage>().BindingContext).SatisfactionSurvey.TicketId);
+        }
+
+        [Fact]
+        public void SurveyNotificationsOfAnEndedSessionSignInAgainIntoTheSurvey()
+        {
+            using var app = SignedIn();
+
+            foreach (var (notification, page) in new[]
+            {
+                ("{\"NotificationType\":\"SATISFACTIONSURVEY\",\"IncidenceId\":\"INC0002\"}", typeof(PollPage)),
+                ("{\"NotificationType\":\"TECHNICALATTENTIONSURVEY\",\"TechnicalAttentionId\":1002}", typeof(PollTechnicalAttentionPage))
+            })
+            {
+                app.Call(HttpMethod.Get, "v1/user/logout", Settings.Token);
+                app.Do("notify " + notification);
+                app.WaitFor<IntroductionPage>();
+                app.SignIn("600000001", "admin1");
+                app.WaitUntil(() => app.Page.GetType() == page, page.Name);
+            }
         }
 
         [Fact]
