@@ -22,8 +22,11 @@ namespace SyvaNix.Tests
             OpenTechnicalAttention(app);
             Assert.Contains($"#1002 | Terminal configuration | The terminal shows the wrong time | 20/02/2025 | {AppResources.ResultStatus}", app.Screen);
 
+            app.Tap("#1001");
+            Assert.Equal(new[] { AppResources.ViewDetail, AppResources.Cancel }, app.Dialog.Buttons);
+            app.Answer(AppResources.Cancel);
             app.Tap("#1002");
-            Assert.Equal(new[] { AppResources.ViewDetail, AppResources.FillPoll, AppResources.Cancel }, app.Dialog.Buttons);
+            Assert.Equal(new[] { AppResources.AddInfo, AppResources.ViewDetail, AppResources.CancelIncidence, AppResources.FillPoll, AppResources.Cancel }, app.Dialog.Buttons);
             app.Answer(AppResources.Cancel);
             app.Tap("#1002");
             app.Answer(AppResources.ViewDetail);
@@ -45,11 +48,36 @@ namespace SyvaNix.Tests
             app.WaitFor<OperativeAttentionPage>();
             Assert.True((bool)app.Server("v1/technicalattention/detailticket/1002")["IsCompleteSurvey"]);
             app.Tap("#1002");
-            Assert.Equal(new[] { AppResources.ViewDetail, AppResources.Cancel }, app.Dialog.Buttons);
+            Assert.DoesNotContain(AppResources.FillPoll, app.Dialog.Buttons);
         }
 
         [Fact]
-        public void NewTechnicalAttentionGetsATicketNumberAndIsListed()
+        public void InformationIsAddedAndADismissedCancelSendsNothing()
+        {
+            using var app = new AppHost();
+            OpenTechnicalAttention(app);
+            app.Tap("#1003");
+            app.Answer(AppResources.AddInfo);
+            app.WaitFor<CreateOperativeAttentionPage>();
+            Assert.DoesNotContain(AppResources.Reason, app.Screen);
+            app.Type(1, "The refund button is greyed out");
+            app.Tap(AppResources.Send);
+            app.Expect($"{AppResources.UpdateTechnicalAttentionSucess} {AppResources.NumberTicket} 1003");
+
+            app.WaitFor<OperativeAttentionPage>();
+            app.Tap("#1003");
+            app.Answer(AppResources.ViewDetail);
+            app.WaitFor<OperativeAttentionDetailPage>();
+            Assert.Contains("The refund button is greyed out", app.Screen);
+            app.Do("back");
+            app.Tap("#1003");
+            app.Answer(AppResources.CancelIncidence);
+            app.Answer(AppResources.Cancel);
+            Assert.Equal(3, (int)app.Server("v1/technicalattention/detailticket/1003")["Status"]);
+        }
+
+        [Fact]
+        public void NewTechnicalAttentionGetsATicketNumberIsListedAndCancelled()
         {
             using var app = new AppHost();
             app.GivePhoto();
@@ -76,6 +104,13 @@ namespace SyvaNix.Tests
             Assert.Equal("SN-1001", (string)attention["ModelId"]);
             Assert.Equal(2, (int)attention["ReasonId"]);
             Assert.Equal(3, (int)attention["Typeticket"]);
+
+            app.Tap("#1004");
+            app.Answer(AppResources.CancelIncidence);
+            app.Answer("Sent by mistake");
+            app.Expect(AppResources.OperativeAttentionCanceledSucces);
+            Assert.Contains($"#1004 | Terminal configuration | Receipts print without the logo | {DateTime.Now:dd/MM/yyyy} | {AppResources.ResultStatus}", app.Screen);
+            Assert.Equal(6, (int)app.Server("v1/technicalattention/detailticket/1004")["Status"]);
         }
 
         [Fact]

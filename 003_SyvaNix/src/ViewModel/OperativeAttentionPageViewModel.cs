@@ -271,19 +271,18 @@ namespace SyvaNix.ViewModel
                 return;
             IsItemSelected = true;
             string optionSelected = string.Empty;
-            var options = new List<string>() { AppResources.ViewDetail };
+            var options = new List<string>() { AppResources.AddInfo, AppResources.ViewDetail, AppResources.CancelIncidence };
             if (element.IsReadyToSurvey)
             {
                 options.Add(AppResources.FillPoll);
             }
-            // Tickets with StatusCode 1 must not offer add-info or cancel. Neither option is ever
-            // added to the list, so these removals leave it unchanged.
+            // Tickets with StatusCode 1 must not offer add-info or cancel.
             if (element.StatusCode == 1)
             {
                 options.Remove(AppResources.AddInfo);
                 options.Remove(AppResources.CancelIncidence);
             }
-            // The list always starts with ViewDetail, so this early exit is not reached while that
+            // The list always holds ViewDetail, so this early exit is not reached while that
             // stays true.
             if (options.Count == 0)
             {
