@@ -33,9 +33,17 @@ namespace SyvaNix.Tests
 
             app.Do("notify {\"NotificationType\":\"SATISFACTIONSURVEY\",\"IncidenceId\":\"INC0002\"}");
             Assert.Equal("INC0002", ((PollPageViewModel)app.WaitFor<PollPage>().BindingContext).SatisfactionSurvey.IncidencePid);
+            app.Do("back");
+            app.WaitFor<IncidentPage>();
+            Assert.Contains("INC0001", app.Screen);
 
             app.Do("notify {\"NotificationType\":\"TECHNICALATTENTIONSURVEY\",\"TechnicalAttentionId\":1002}");
             Assert.Equal("1002", ((PollTechnicalAttentionPageViewModel)app.WaitFor<PollTechnicalAttentionPage>().BindingContext).SatisfactionSurvey.TicketId);
+            app.Do("back");
+            app.WaitFor<OperativeAttentionPage>();
+            Assert.Contains("#1001", app.Screen);
+            app.Do("back");
+            app.WaitFor<HomePage>();
         }
 
         [Fact]

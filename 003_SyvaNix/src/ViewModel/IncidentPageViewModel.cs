@@ -489,7 +489,7 @@ namespace SyvaNix.ViewModel
 
         /// <summary>
         /// Stores the notification uri, or clears it when the page is navigated to without one (back
-        /// from the survey), so that the list loads again. It does not reload the list itself.
+        /// from the survey) and loads the list again.
         /// </summary>
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
@@ -497,9 +497,10 @@ namespace SyvaNix.ViewModel
             {
                 urlNotification = (string)parameters["uri"];
             }
-            else
+            else if (!string.IsNullOrEmpty(urlNotification))
             {
                 urlNotification = null;
+                GetDataCommand.Execute();
             }
         }
     }

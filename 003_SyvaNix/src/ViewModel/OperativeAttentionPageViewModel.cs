@@ -396,14 +396,15 @@ namespace SyvaNix.ViewModel
         {
             // A "uri" parameter means the page came from a notification. It is stored, and it
             // suppresses DoRetrieveData until the page is navigated to without one (back from the
-            // survey).
+            // survey), which loads the list.
             if (parameters.ContainsKey("uri"))
             {
                 urlNotification = (string)parameters["uri"];
             }
-            else
+            else if (!String.IsNullOrEmpty(urlNotification))
             {
                 urlNotification = null;
+                GetDataCommand.Execute();
             }
         }
 

@@ -108,7 +108,9 @@ namespace Prism.Navigation
                 var navigationPage = NavigationPageOf(_page ?? left);
                 if (navigationPage == null || navigationPage.Navigation.NavigationStack.Count < 2)
                     throw new InvalidOperationException("There is no page to go back to.");
+                // The NavigationPage's Popped event tells both pages (see CreatePage).
                 await navigationPage.PopAsync();
+                return;
             }
             var parameters = new NavigationParameters();
             NavigatedFrom(left, parameters);
@@ -145,6 +147,13 @@ namespace Prism.Navigation
             var page = typeof(NavigationPage).IsAssignableFrom(view)
                 ? (Page)Activator.CreateInstance(view)
                 : (Page)_registry.Container.Resolve(view);
+            // A pop, by GoBackAsync or by the platform's back button, leaves the popped page and shows the one below.
+            if (page is NavigationPage navigationPage)
+                navigationPage.Popped += (sender, e) =>
+                {
+                    NavigatedFrom(e.Page, new NavigationParameters());
+                    NavigatedTo(navigationPage.CurrentPage, new NavigationParameters());
+                };
             var viewModel = registration.ViewModel ?? ViewModelTypeFor(view);
             if (viewModel != null)
             {
