@@ -36,7 +36,8 @@ namespace SyvaNix.Tests
             Assert.Contains($"{AppResources.TpvModel}: Move 200", app.Screen);
             Assert.DoesNotContain("Refunding a sale", app.Screen);
             app.Tap("Charging the terminal");
-            Assert.Equal(new[] { "https://www.example.com/manuals/move-200-charging.pdf" }, app.Phone.Platform.OpenedUris);
+            app.Tap("Charging the terminal");
+            Assert.Equal(new[] { "https://www.example.com/manuals/move-200-charging.pdf", "https://www.example.com/manuals/move-200-charging.pdf" }, app.Phone.Platform.OpenedUris);
             app.Pick(AppResources.TpvModel, 0);
             Assert.Contains("Refunding a sale", app.Screen);
         }

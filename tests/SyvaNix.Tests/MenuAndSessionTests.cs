@@ -50,6 +50,16 @@ namespace SyvaNix.Tests
                 app.Tap(row);
                 app.WaitUntil(() => app.Page.GetType() == page, page.Name);
             }
+
+            // The menu closes on a phone, and its row acts again after back.
+            app.Do("menu");
+            app.Tap(AppResources.Manuals);
+            app.WaitFor<ManualsPage>();
+            app.Do("back");
+            app.WaitFor<HomePage>();
+            app.Do("menu");
+            app.Tap(AppResources.Manuals);
+            app.WaitFor<ManualsPage>();
         }
 
         [Fact]

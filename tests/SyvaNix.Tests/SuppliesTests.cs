@@ -50,7 +50,8 @@ namespace SyvaNix.Tests
             Assert.Equal(3, (int)order["BankOffice"]["BankOfficeId"]);
         }
 
-        // A product tapped twice is unchosen again; the type page shows each way's cost; the default office takes the order.
+        // A product tapped twice is unchosen again; the type page shows each way's cost, and a way chosen again after back
+        // acts again; the default office takes the order.
         [Fact]
         public void OfficeOrderNeedsProductAndGoesToDefaultOffice()
         {
@@ -68,6 +69,10 @@ namespace SyvaNix.Tests
             app.WaitFor<SuppliesRequestTypePage>();
             Assert.Contains($"{AppResources.LabelMessageCostOffice}: {0:0.00} €", app.Screen);
             Assert.Contains($"{AppResources.LabelMessageCostShipping}: {6.5:0.00} €", app.Screen);
+            app.Tap(AppResources.OptionTypeOffice);
+            app.WaitFor<OfficePage>();
+            app.Do("back");
+            app.WaitFor<SuppliesRequestTypePage>();
             app.Tap(AppResources.OptionTypeOffice);
             app.WaitFor<OfficePage>();
             Assert.Contains("Gran Via 1", app.Screen);

@@ -112,12 +112,12 @@ namespace SyvaNix.ViewModels
             set
             {
                 if (object.Equals(trainingSelectedFromTrainingList, value)) { return; }
-                // Tapping a manual opens its Url outside the app. Null is ignored, so the list can
-                // clear its selection without effect.
+                // Tapping a manual opens its Url outside the app. Null is stored without effect, so
+                // the list can clear its selection and the same manual be tapped again.
+                trainingSelectedFromTrainingList = value;
+                OnPropertyChanged();
                 if (value != null)
                 {
-                    trainingSelectedFromTrainingList = value;
-                    OnPropertyChanged();
                     showTrainingDetails(value);
                 }
             }

@@ -129,8 +129,8 @@ namespace SyvaNix.ViewModels
 				if (Equals(_onElementSelected, value))
 					return;
 
-				// A null selection is ignored but still triggers NextCommand, which then warns
-				// that no type is selected.
+				// A null selection (the list clearing it) is stored and does nothing else, so the
+				// same type can be chosen again.
 				if (value != null)
 				{
 					_onElementSelected = value;
@@ -140,11 +140,15 @@ namespace SyvaNix.ViewModels
 					{
 						foreach (var item in ListSuppliesRequestType)
 						{
-							// Tapping the selected item again clears it; selecting one item clears
-							// all the others.
-							item.IsSelected = item == _onElementSelected && !item.IsSelected;
+							// Selecting one item clears all the others.
+							item.IsSelected = item == _onElementSelected;
 						}
 					}
+				}
+				else
+				{
+					_onElementSelected = null;
+					return;
 				}
 				// Selecting a type navigates straight away, with no separate confirm button.
 				NextCommand.Execute();

@@ -15,5 +15,8 @@ namespace SyvaNix.Views
             base.OnAppearing();
             (BindingContext as ManualsPageViewModel)?.GetTrainingListCommand.Execute();
         }
+
+        // Clears the selection so that tapping the same row again acts again.
+        void OnItemTapped(object sender, ItemTappedEventArgs e) => ((ListView)sender).SelectedItem = null;
     }
 }

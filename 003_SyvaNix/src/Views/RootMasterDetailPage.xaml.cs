@@ -156,15 +156,17 @@ namespace SyvaNix.Views
         }
 
         /// <summary>
-        /// Phones keep the menu open after navigating; tablets close it.
+        /// Phones close the menu after navigating; tablets keep it open.
         /// </summary>
         public bool IsPresentedAfterNavigation
         {
-            get { return Device.Idiom != TargetIdiom.Tablet; }
+            get { return Device.Idiom != TargetIdiom.Phone; }
         }
 
+        // Clears the menu's selection once its navigation has started, so that each tap of a row acts.
         void Handle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            ((ListView)sender).SelectedItem = null;
         }
     }
 }

@@ -8,5 +8,8 @@ namespace SyvaNix.Views
         {
             InitializeComponent();
         }
+
+        // Clears the selection so that tapping the same row again acts again.
+        void OnItemTapped(object sender, ItemTappedEventArgs e) => ((ListView)sender).SelectedItem = null;
     }
 }
