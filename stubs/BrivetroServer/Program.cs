@@ -186,7 +186,7 @@ namespace BrivetroServer
                     Id = u.Id, Email = u.Email, UserLogin = u.Login, Phone = u.Phone, IsActivated = u.IsActivated, CreatedDate = u.CreatedDate, IsAdmin = u.IsAdmin
                 }).ToList()));
 
-            v1.MapGet("/user/inviteuser/{phoneNumber}", (HttpContext c, string phoneNumber) =>
+            v1.MapGet("/user/inviteuser/{phoneNumber?}", (HttpContext c, string phoneNumber = "") =>
             {
                 if (AdminOnly(c) is IResult denied)
                 {

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -26,6 +27,7 @@ namespace DeviceHost
         static readonly HttpClient Browser = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         readonly Thread thread;
+        readonly Requests requests = new Requests();
         UiContext context;
         Page shown;
 
@@ -37,6 +39,7 @@ namespace DeviceHost
             Device.PlatformServices = this;
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+            DiagnosticListener.AllListeners.Subscribe(requests);
         }
 
         // Addresses handed to the browser (Device.OpenUri).
@@ -48,8 +51,9 @@ namespace DeviceHost
         // True once the app has sent the user to the phone's home screen.
         public bool Left { get; set; }
 
-        // No work queued and no async void method of the app running (one awaiting a dialog counts).
-        public bool Quiet => queue.Count == 0 && Volatile.Read(ref context.Operations) == 0;
+        // No work queued, no async void method of the app running (one awaiting a dialog counts) and
+        // no HTTP request awaiting its answer.
+        public bool Quiet => queue.Count == 0 && Volatile.Read(ref context.Operations) == 0 && Volatile.Read(ref requests.InFlight) == 0;
 
         public string RuntimePlatform => Device.iOS;
         public bool IsInvokeRequired => Thread.CurrentThread != thread;
@@ -218,6 +222,34 @@ namespace DeviceHost
                 timer = new Timer(_ => platform.BeginInvokeOnMainThread(() => SendSignals()), null, 16, 16);
 
             protected override void DisableTimer() => timer?.Dispose();
+        }
+
+        // Counts the HTTP requests in flight, as .NET's HttpHandlerDiagnosticListener reports them started and answered.
+        class Requests : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            public int InFlight;
+
+            public void OnNext(DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(this, name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
+            }
+
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key == "System.Net.Http.Request")
+                    Interlocked.Increment(ref InFlight);
+                else if (e.Key == "System.Net.Http.Response")
+                    Interlocked.Decrement(ref InFlight);
+            }
+
+            public void OnCompleted()
+            {
+            }
+
+            public void OnError(Exception error)
+            {
+            }
         }
 
         class SystemResources : ISystemResourcesProvider

@@ -15,7 +15,8 @@ namespace DeviceHost
             string line;
             while (!phone.Platform.Left && (line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
-                if (line.Trim().Length == 0)
+                // An empty line answers a prompt with empty text; otherwise it is skipped.
+                if (line.Trim().Length == 0 && phone.Dialogs.Pending?.Kind != "prompt")
                     continue;
                 if (Console.IsInputRedirected)
                     Console.WriteLine("> " + line.Trim());

@@ -64,6 +64,10 @@ namespace SyvaNix.Tests
             app.Answer("600000002");
             app.Answer("Ok");
             app.Expect("That phone number already belongs to a user");
+            app.Tap(AppResources.NewUser);
+            app.Answer("");
+            app.Answer("Ok");
+            app.Expect("The phone number must have 9 digits");
 
             app.Tap(AppResources.NewUser);
             app.Answer("600000008");
