@@ -19,13 +19,13 @@ namespace SyvaNix.Tests
             Assert.Contains($"| {AppResources.PendingStatus}", app.Screen);
             app.Tap(AppResources.SendingStatus);
             app.WaitFor<SuppliesRequestDetailPage>();
-            See(app, "Paper rolls 20 units");
+            Assert.Contains("Paper rolls 20 units", app.Screen);
             Assert.Contains(AppResources.OptionTypeRequest, app.Screen);
             Assert.Contains("Calle Mayor 10", app.Screen);
             Assert.Contains("Desk 100", app.Screen);
             app.Do("back");
             app.Tap(AppResources.PendingStatus);
-            See(app, "Calle Alcala 50");
+            Assert.Contains("Calle Alcala 50", app.Screen);
             Assert.Contains(AppResources.OptionTypeOffice, app.Screen);
             Assert.Contains("Terminal charger", app.Screen);
             Assert.DoesNotContain("Desk 100", app.Screen);
@@ -122,7 +122,7 @@ namespace SyvaNix.Tests
             using var app = Supplies();
             app.Tap(AppResources.PendingStatus);
             var page = app.WaitFor<SuppliesRequestDetailPage>();
-            See(app, "Calle Alcala 50");
+            Assert.Contains("Calle Alcala 50", app.Screen);
 
             app.Run(() => ((ViewModels.SuppliesRequestDetailPageViewModel)page.BindingContext).NextCommand).Execute(99);
             app.WaitUntil(() => app.Phone.Dialogs.Pending != null, "the server error");
@@ -154,9 +154,6 @@ namespace SyvaNix.Tests
             app.WaitFor<SuppliesRequestTypePage>();
             app.Tap(way);
         }
-
-        // The detail loads without the app counting as busy: wait until the screen shows the text.
-        static void See(AppHost app, string text) => app.WaitUntil(() => app.Phone.Show().Contains(text), text);
 
         static Newtonsoft.Json.Linq.JArray Orders(AppHost app) =>
             (Newtonsoft.Json.Linq.JArray)app.Call(HttpMethod.Get, "v1/consumableorder/order", Settings.Token)["Data"];
