@@ -1,12 +1,11 @@
 namespace ViewModels
 {
     /// <summary>
-    /// Values travel as ints, so Unknown and Comunication are the same value, 1, and cannot be told
-    /// apart once converted.
+    /// Values travel as ints, so each kind has its own value.
     /// </summary>
     public enum ErrorType
     {
-        Unknown = 1,
+        Unknown = 0,
         //comunication error            
         Comunication = 1,
         //any database related error
