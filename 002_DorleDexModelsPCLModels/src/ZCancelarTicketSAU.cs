@@ -3,10 +3,9 @@ using System.Xml.Serialization;
 namespace DorleDex.ModelsPCL.Models
 {
     /// <summary>
-    /// Request body that cancels a ticket. Its element name must stay identical to the one in Body,
-    /// including any spaces.
+    /// Request body that cancels a ticket. Its element name must stay identical to the one in Body.
     /// </summary>
-    [XmlRoot(ElementName = "ZCancelarTicketSAU  ", Namespace = "http://pi.example/")]
+    [XmlRoot(ElementName = "ZCancelarTicketSAU", Namespace = "http://pi.example/")]
     public class ZCancelarTicketSAU
     {
         [XmlElement(ElementName = "comercio", Namespace = "http://pi.example/")]

@@ -6,7 +6,7 @@ namespace DorleDex.ModelsPCL.Models
     /// Request body that creates a ticket. The element name here must stay identical to the one in
     /// Body, because the serializer matches names character for character.
     /// </summary>
-    [XmlRoot(ElementName = "ZCrearTicketSAU ", Namespace = "http://pi.example/")]
+    [XmlRoot(ElementName = "ZCrearTicketSAU", Namespace = "http://pi.example/")]
     public class ZCrearTicketSAU
     {
         [XmlElement(ElementName = "comercio", Namespace = "http://pi.example/")]
