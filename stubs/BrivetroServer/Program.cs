@@ -4,7 +4,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.RegularExpressions;
 using DorleDex.ModelsPCL.Models;
-using Microsoft.AspNetCore.Http.Features;
 using ViewModels;
 
 namespace BrivetroServer
@@ -154,11 +153,9 @@ namespace BrivetroServer
                 return Ok(new { user.Login });
             });
 
-            v1.MapPost("/user/changepassword/{password}", (HttpContext c) =>
+            v1.MapPost("/user/changepassword", (HttpContext c, UserViewModel vm) =>
             {
-                // Read from the raw target, so that a "/" sent as %2F stays part of the password.
-                var target = c.Features.Get<IHttpRequestFeature>().RawTarget.Split('?')[0];
-                Me(c).Password = Uri.UnescapeDataString(target.Substring(target.LastIndexOf('/') + 1));
+                Me(c).Password = vm.Password;
                 Me(c).ProvisionalPassword = false;
                 return Ok(new { Me(c).Id, Me(c).ProvisionalPassword });
             });

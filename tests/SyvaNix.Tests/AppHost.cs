@@ -205,6 +205,9 @@ namespace SyvaNix.Tests
             return text.Length == 0 ? new JObject() : JObject.Parse(text);
         }
 
+        // The server goes away, as when the phone is offline.
+        public void StopServer() => server.StopAsync().Wait();
+
         public JObject ServerLogin(string user, string password) =>
             Call(HttpMethod.Post, "v1/user/login", body: new { User = user, Password = password });
 

@@ -25,7 +25,8 @@ namespace SyvaNix.Tests
             Assert.Contains($" 6 Meses - {AppResources.CodeOnTPV}:6 - {2.5}% - {AppResources.MonthlyFee}:: €100 - {AppResources.TotalInterestTrade}: €15", shared);
         }
 
-        // Empty or unreadable amounts and amounts under the minimum are refused; plans under 30.05 a month are left out.
+        // Empty or unreadable amounts and amounts under the minimum are refused; plans under 30.05 a month are left out;
+        // "1,500" is 1500.
         [Fact]
         public void AmountRulesAndSmallPlansLeftOut()
         {
@@ -43,6 +44,13 @@ namespace SyvaNix.Tests
             app.WaitFor<FlexiPaymentSimulatorResultPage>();
             Assert.Contains($"3 Meses | {AppResources.TpvCode} 3 | 0% | {AppResources.MonthlyFee}: €50", app.Screen);
             Assert.DoesNotContain("6 Meses", app.Screen);
+
+            // A thousands separator that the check accepts is read the same way by the calculation.
+            app.Do("back");
+            app.Type(1, "1,500");
+            app.Tap(AppResources.Calculate);
+            app.WaitFor<FlexiPaymentSimulatorResultPage>();
+            Assert.Contains($"3 Meses | {AppResources.TpvCode} 3 | 0% | {AppResources.MonthlyFee}: €500", app.Screen);
         }
 
         static AppHost Simulator()

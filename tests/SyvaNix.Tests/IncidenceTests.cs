@@ -112,7 +112,6 @@ namespace SyvaNix.Tests
             app.WaitFor<IncidentPage>();
             app.Tap("INC0001");
             app.Answer(AppResources.CancelIncidence);
-            app.Answer("1");
             app.Answer("Repaired it myself");
             app.Expect(AppResources.IncidenceCanceledSucces);
             var incidence = app.Server("v1/incidence/incidencedetail/INC0001");
@@ -133,7 +132,6 @@ namespace SyvaNix.Tests
             app.Answer(AppResources.Cancel);
             app.Tap("INC0001");
             app.Answer(AppResources.CancelIncidence);
-            app.Answer("1");
             app.Answer(AppResources.Cancel);
             Assert.Equal(0, (int)app.Server("v1/incidence/incidencedetail/INC0001")["StatusCode"]);
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Net.Http;
-using App.Models;
 using Com.OneSignal;
 using SyvaNix.Helpers;
 using SyvaNix.Resx;
@@ -74,7 +73,7 @@ namespace SyvaNix.Tests
         }
 
         [Fact]
-        public void BackOnARootPageGoesHomeAndFromLoginAsksToExit()
+        public void BackOnARootPageGoesHomeAndFromHomeAsksToExit()
         {
             using var app = new AppHost();
             app.SignIn("600000001", "admin1");
@@ -85,11 +84,7 @@ namespace SyvaNix.Tests
 
             app.Do("back");
             app.WaitFor<HomePage>();
-            app.Do("back");
-            Assert.False(((FlyoutPage)app.MainPage).IsPresented);
-
             var token = Settings.Token;
-            app.Run(() => NavPosition.Instance.CurrentPage = AppPage.Login);
             app.Do("back");
             Assert.Equal(AppResources.ExitApplicationMessage, app.Dialog.Message);
             app.Answer(AppResources.No);

@@ -32,13 +32,17 @@ namespace SyvaNix.Tests
             Assert.Contains("REQ-0001", app.Screen);
 
             app.Do("notify {\"NotificationType\":\"SATISFACTIONSURVEY\",\"IncidenceId\":\"INC0002\"}");
-            Assert.Equal("INC0002", ((PollPageViewModel)app.WaitFor<PollPage>().BindingContext).SatisfactionSurvey.IncidencePid);
+            var poll = (PollPageViewModel)app.WaitFor<PollPage>().BindingContext;
+            Assert.Equal("INC0002", poll.SatisfactionSurvey.IncidencePid);
+            Assert.False(poll.IsBusy);
             app.Do("back");
             app.WaitFor<IncidentPage>();
             Assert.Contains("INC0001", app.Screen);
 
             app.Do("notify {\"NotificationType\":\"TECHNICALATTENTIONSURVEY\",\"TechnicalAttentionId\":1002}");
-            Assert.Equal("1002", ((PollTechnicalAttentionPageViewModel)app.WaitFor<PollTechnicalAttentionPage>().BindingContext).SatisfactionSurvey.TicketId);
+            var technicalPoll = (PollTechnicalAttentionPageViewModel)app.WaitFor<PollTechnicalAttentionPage>().BindingContext;
+            Assert.Equal("1002", technicalPoll.SatisfactionSurvey.TicketId);
+            Assert.False(technicalPoll.IsBusy);
             app.Do("back");
             app.WaitFor<OperativeAttentionPage>();
             Assert.Contains("#1001", app.Screen);

@@ -121,6 +121,23 @@ namespace SyvaNix.Tests
             Assert.IsType<LoginPage>(app.Page);
         }
 
+        // Offline: accepting the terms and asking for a new password show the unknown error.
+        [Fact]
+        public void UnreachableServerShowsTheUnknownErrorOnTermsAndForgottenPassword()
+        {
+            using var app = new AppHost();
+            app.SignIn("600000003", "terms3");
+            app.WaitFor<LoginPage>();
+            app.StopServer();
+
+            app.Tap(AppResources.Accept);
+            app.Expect(Config.ErrorUnknownMessage);
+            app.Tap(AppResources.RememberPassword);
+            app.Answer("600000001");
+            app.Expect(Config.ErrorUnknownMessage);
+            Assert.IsType<LoginPage>(app.Page);
+        }
+
         [Fact]
         public void DifferentNewPasswordsAreRefused()
         {

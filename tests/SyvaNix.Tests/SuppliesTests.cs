@@ -96,7 +96,7 @@ namespace SyvaNix.Tests
             Assert.Equal(AppResources.CompleteShippingForm, app.Dialog.Message);
             app.Answer("Ok");
             app.Pick("", 1);
-            app.Type(2, "Calle Mayor 12");
+            app.Type(2, "Calle Mayor 12 #3 & 4");
             app.Tap(AppResources.Accept);
             app.WaitFor<ConfirmationProductPage>();
             Assert.Contains("Paper rolls 20 units", app.Screen);
@@ -106,11 +106,11 @@ namespace SyvaNix.Tests
             Assert.Contains("Move 200", app.Screen);
             app.Tap(AppResources.Send);
 
-            Assert.Equal($"{Config.UrlRoot}payment/index?ProductsIds=2&UserId={Settings.UserId}&Address=Calle Mayor 12&City=Madrid&Phone=910000000"
-                + $"&PostalCode=28013&Province=Madrid&IsShipped=True&TpvModelName=Move 200&Platform=iOS&Mail=tienda@panaderiasol.example&Token={Settings.Token}",
+            Assert.Equal($"{Config.UrlRoot}payment/index?ProductsIds=2&UserId={Settings.UserId}&Address=Calle+Mayor+12+%233+%26+4&City=Madrid&Phone=910000000"
+                + $"&PostalCode=28013&Province=Madrid&IsShipped=True&TpvModelName=Move+200&Platform=iOS&Mail=tienda%40panaderiasol.example&Token={Settings.Token}",
                 app.Phone.Platform.OpenedUris.Single());
             app.WaitFor<SuppliesRequestPage>();
-            Assert.Contains("Paper rolls 20 units to Calle Mayor 12, Madrid", app.Dialog.Message);
+            Assert.Contains("Paper rolls 20 units to Calle Mayor 12 #3 & 4, Madrid", app.Dialog.Message);
             Assert.Contains("Not paid", app.Dialog.Message);
             Assert.Equal(2, Orders(app).Count());
         }
@@ -132,6 +132,25 @@ namespace SyvaNix.Tests
             Settings.Token = "ended";
             app.Tap(AppResources.PendingStatus);
             app.WaitFor<IntroductionPage>();
+        }
+
+        // Offline: the detail shows the server error, and a new request whose products could not load asks for a product.
+        [Fact]
+        public void UnreachableServerShowsErrorsOnDetailAndNewRequest()
+        {
+            using var app = Supplies();
+            app.StopServer();
+
+            app.Tap(AppResources.PendingStatus);
+            app.WaitFor<SuppliesRequestDetailPage>();
+            app.Expect(AppResources.ServerMessageError);
+            app.Do("back");
+            app.Expect(Config.ErrorUnknownMessage);
+            app.Tap(AppResources.NewSuppliesRequest);
+            app.WaitFor<CreateNewSupplieRequestPage>();
+            app.Expect(Config.ErrorUnknownMessage);
+            app.Tap(AppResources.Accept);
+            Assert.Equal(AppResources.SelectProduct, app.Dialog.Message);
         }
 
         static AppHost Supplies()

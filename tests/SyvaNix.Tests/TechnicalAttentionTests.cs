@@ -49,6 +49,12 @@ namespace SyvaNix.Tests
             Assert.True((bool)app.Server("v1/technicalattention/detailticket/1002")["IsCompleteSurvey"]);
             app.Tap("#1002");
             Assert.DoesNotContain(AppResources.FillPoll, app.Dialog.Buttons);
+
+            // Offline, the detail shows the unknown error.
+            app.StopServer();
+            app.Answer(AppResources.ViewDetail);
+            app.WaitFor<OperativeAttentionDetailPage>();
+            app.Expect(Config.ErrorUnknownMessage);
         }
 
         [Fact]

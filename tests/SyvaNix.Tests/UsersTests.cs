@@ -80,6 +80,14 @@ namespace SyvaNix.Tests
             Assert.DoesNotContain("SMS to", app.Output);
             Assert.Contains("600000002", app.Screen);
             Assert.Equal(4, app.Server("v1/user/userlist").Count());
+
+            // Offline: the invitation shows the unknown error and leaves no loading shown.
+            app.StopServer();
+            app.Tap(AppResources.NewUser);
+            app.Answer("600000008");
+            app.Answer("Ok");
+            app.Expect(Config.ErrorUnknownMessage);
+            Assert.DoesNotContain("loading:", app.Screen);
         }
     }
 }

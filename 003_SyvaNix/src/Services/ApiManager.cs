@@ -26,7 +26,7 @@ namespace SyvaNix.Services
 
         public Task<HttpResponseMessage> LoginAsync(LoginViewModel data) => Api.DoLoginAsync(data);
         public Task<HttpResponseMessage> DoLogOut() => Api.LogOut(Authorization);
-        public Task<HttpResponseMessage> ChangePassword(string password) => Api.ChangePassword(Authorization, password);
+        public Task<HttpResponseMessage> ChangePassword(string password) => Api.ChangePassword(Authorization, new UserViewModel { Password = password });
         public Task<HttpResponseMessage> GetCommerce(string commercePid) => Api.GetCommerce(Authorization, commercePid);
         public Task<HttpResponseMessage> GetTutorialList() => Api.GetTutorialList(Authorization);
         public Task<HttpResponseMessage> GetIncidentList() => Api.GetIncidentList(Authorization);

@@ -14,8 +14,8 @@ namespace SyvaNix.Services
         [Post("/v1/user/login")]
         Task<HttpResponseMessage> DoLoginAsync([Body] LoginViewModel vm);
 
-        [Post("/v1/user/changepassword/{password}")]
-        Task<HttpResponseMessage> ChangePassword([Header("Authorization")] string authorization, [AliasAs("password")] string password);
+        [Post("/v1/user/changepassword")]
+        Task<HttpResponseMessage> ChangePassword([Header("Authorization")] string authorization, [Body] UserViewModel user);
 
         [Get("/v1/user/logout")]
         Task<HttpResponseMessage> LogOut([Header("Authorization")] string authorization);

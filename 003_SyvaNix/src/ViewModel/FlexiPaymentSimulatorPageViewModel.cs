@@ -107,9 +107,8 @@ namespace SyvaNix.ViewModel
                 var resp = await response.Content.ReadAsStringAsync();
 
                 var dataToReview = await Task.Run(() => { return JsonConvert.DeserializeObject<RootObjectList<FlexiPayment>>(resp); });
-                // Replacing a comma with a dot and parsing in invariant culture accepts "150,5"
-                // and "150.5" as 150.5. Thousands separators are not allowed, so "1,500.5" throws.
-                var amountDou = Double.Parse(Amount.Replace(',', '.'), System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture);
+                // Read in the current culture, as NextAsync checked it, so "1,500" is 1500 in English.
+                var amountDou = Convert.ToDouble(Amount);
 
                 foreach (var payment in dataToReview.Data)
                 {
@@ -165,8 +164,7 @@ namespace SyvaNix.ViewModel
         {
             double number;
 
-            // TryParse uses the current culture, while the calculation parses in invariant culture
-            // after swapping commas, so the two checks can read the same text differently.
+            // TryParse uses the current culture, as the calculation does.
             if (string.IsNullOrEmpty(Amount) || !double.TryParse(Amount, out number))
             {
                 await _pageDialogService.DisplayAlertAsync("", Resx.AppResources.ValidAmount, "Ok");

@@ -259,32 +259,25 @@ namespace SyvaNix.ViewModel
             OnCancelIncidenceCommand = new DelegateCommand<IncidenceOrder>(async element =>
             {
                 var msg = string.Format(AppResources.CancelReazon);
-                // The prompt runs in a continuation of this sheet, so it only appears once the
-                // sheet has been closed.
-                await _userDialogs.ActionSheetAsync("", "", "", null)
-                    .ContinueWith(async (x) =>
+                // The prompt title carries the incidence PID so the user can see which one is
+                // being cancelled.
+                var response = await _userDialogs.PromptAsync(msg,
+                    $"{AppResources.Incidence} {element.Pid}", "Ok", AppResources.Cancel);
+                // Only a confirmed prompt sends the request; the typed reason is sent even
+                // when it is empty.
+                if (response.Ok)
+                {
+                    var cancel = new CancelIncidenceViewModel
                     {
-
-                   // The prompt title carries the incidence PID so the user can see which one is
-                   // being cancelled.
-                   var response = await _userDialogs.PromptAsync(msg,
-                        $"{AppResources.Incidence} {element.Pid}", "Ok", AppResources.Cancel);
-                    // Only a confirmed prompt sends the request; the typed reason is sent even
-                    // when it is empty.
-                    if (response.Ok)
-                    {
-                        var cancel = new CancelIncidenceViewModel
-                        {
-                            Pid = element.Pid,
-                            Description = element.Description,
-                            ReasonCancelation = response.Text,
-                            Commerce = Helpers.Settings.CommerceID
-                        };
-                        // Errors from the cancel call go through RunSafe without the loading
-                        // indicator (second argument false).
-                        await RunSafe(CancelIncidence(cancel), false, null);
-                    }
-                 });
+                        Pid = element.Pid,
+                        Description = element.Description,
+                        ReasonCancelation = response.Text,
+                        Commerce = Helpers.Settings.CommerceID
+                    };
+                    // Errors from the cancel call go through RunSafe without the loading
+                    // indicator (second argument false).
+                    await RunSafe(CancelIncidence(cancel), false, null);
+                }
             });
         }
 

@@ -159,7 +159,7 @@ namespace SyvaNix.ViewModel
 
         public async System.Threading.Tasks.Task ValidateToken()
         {
-            // IsBusy is set but never cleared in this method.
+            // IsBusy is set while the probe runs.
             IsBusy = true;
 
             var response = await ApiManager.GetConfig("Prueba");
@@ -168,6 +168,7 @@ namespace SyvaNix.ViewModel
             {
                 IsExpiredSession = true;
             }
+            IsBusy = false;
         }
 
 

@@ -261,8 +261,8 @@ namespace SyvaNix.ViewModel
         }
 
         /// <summary>
-        /// A non-empty "data" string is shown as an alert on arrival. MessagePayment keeps its last
-        /// value, so returning to the page without a new one shows the same message again.
+        /// A non-empty "data" string is shown as an alert on arrival, once: MessagePayment is
+        /// cleared after it is shown.
         /// </summary>
         public void OnNavigatedTo(INavigationParameters parameters)
         {
@@ -274,6 +274,7 @@ namespace SyvaNix.ViewModel
             if (!string.IsNullOrEmpty(MessagePayment))
             {
              _pageDialogService.DisplayAlertAsync("", MessagePayment, "Ok");   
+             MessagePayment = null;
             }
         }
 

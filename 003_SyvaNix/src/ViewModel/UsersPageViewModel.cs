@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json;
@@ -195,7 +196,7 @@ namespace SyvaNix.ViewModel
             _pageDialogService = dialogService;
             NavPosition.Instance.CurrentPage = global::App.Models.AppPage.Users;
             _userDialogs = userDialogs;
-            AddUserCommand = new DelegateCommand(AddUser);
+            AddUserCommand = new DelegateCommand(async () => { await RunSafe(AddUser(), false); });
 
             GetDataCommand = new DelegateCommand(async () => { await RunSafe(DoRetrieveData()); });
             UserSelectedCommand = new DelegateCommand<UserListViewModel>(async (param) => { await ElementSelected(param); });
@@ -363,7 +364,7 @@ namespace SyvaNix.ViewModel
         /// Prompts for a phone number, asks the user to confirm it, then sends the invitation.
         /// Declining either dialog sends nothing.
         /// </summary>
-        public async void AddUser()
+        public async Task AddUser()
         {
             // IsBusy is cleared here, never set, so other guarded commands are not blocked by this
             // flow.
@@ -377,9 +378,16 @@ namespace SyvaNix.ViewModel
               {
                   _userDialogs.ShowLoading(AppResources.LoadingMessage);
                   // The loading overlay is hidden before any result alert so it does not cover the
-                  // dialog.
-                  var resp = await ApiManager.SendUserInvitation(response.Text);
-                  _userDialogs.HideLoading();
+                  // dialog, and also when the request fails.
+                  HttpResponseMessage resp;
+                  try
+                  {
+                      resp = await ApiManager.SendUserInvitation(response.Text);
+                  }
+                  finally
+                  {
+                      _userDialogs.HideLoading();
+                  }
                   if (resp.IsSuccessStatusCode)
                   {
                       await _pageDialogService.DisplayAlertAsync("Brivetro Zona Comercios", AppResources.SendinvitationSuccess, "Ok");
@@ -394,11 +402,11 @@ namespace SyvaNix.ViewModel
                       else
                       {
                           // For errors other than 401, the body is parsed as an ErrorModel and its
-                          // message shown to the user; a body of a different shape leaves
-                          // erroModel or its Error null.
+                          // message shown to the user; a body of a different shape shows the
+                          // server error.
                           var contents = await resp.Content.ReadAsStringAsync();
                           var erroModel = await Task.Run(() => JsonConvert.DeserializeObject<Models.ErrorModel>(contents));
-                          await _pageDialogService.DisplayAlertAsync("Error", erroModel.Error.Message, "Ok");
+                          await _pageDialogService.DisplayAlertAsync("Error", erroModel?.Error?.Message ?? AppResources.ServerMessageError, "Ok");
                       }
                   }
               }

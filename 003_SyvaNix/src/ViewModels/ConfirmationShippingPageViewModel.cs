@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -80,19 +81,19 @@ namespace SyvaNix.ViewModels
             // "ProductsIds=3&ProductsIds=7&", so UserId follows with no extra separator.
             string productIdsUrlParams = ProductIds.Aggregate("", (current, productId) => current + $"ProductsIds={productId}&");
             var baseUrl = $"{Config.UrlRoot}{"payment/index"}";
-            // Values are inserted without URL encoding, so spaces, "&" or "#" in address fields
-            // change how the query is parsed.
+            // The typed values are URL encoded, so spaces, "&" or "#" in address fields stay
+            // part of their value.
             var urlParams = $"?{productIdsUrlParams}" +
                             $"UserId={Settings.UserId}" +
-                            $"&Address={ShippingInformation.Address}" +
-                            $"&City={ShippingInformation.City}" +
-                            $"&Phone={ShippingInformation.Phone}" +
-                            $"&PostalCode={ShippingInformation.PostalCode}" +
-                            $"&Province={ShippingInformation.Province}" +
+                            $"&Address={WebUtility.UrlEncode(ShippingInformation.Address)}" +
+                            $"&City={WebUtility.UrlEncode(ShippingInformation.City)}" +
+                            $"&Phone={WebUtility.UrlEncode(ShippingInformation.Phone)}" +
+                            $"&PostalCode={WebUtility.UrlEncode(ShippingInformation.PostalCode)}" +
+                            $"&Province={WebUtility.UrlEncode(ShippingInformation.Province)}" +
                             $"&IsShipped={true}" +
-                            $"&TpvModelName={ShippingInformation.TpvModel}" +
+                            $"&TpvModelName={WebUtility.UrlEncode(ShippingInformation.TpvModel)}" +
                             $"&Platform={Device.RuntimePlatform}" +
-                            $"&Mail={ShippingInformation.Mail}" +
+                            $"&Mail={WebUtility.UrlEncode(ShippingInformation.Mail)}" +
                             $"&Token={Settings.Token}";
 
             Device.OpenUri(new Uri(baseUrl + urlParams));

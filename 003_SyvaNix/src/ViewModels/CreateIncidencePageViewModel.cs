@@ -659,8 +659,9 @@ namespace SyvaNix.ViewModels
                 // Copies the photo into Incidence.Image so that the bytes go to the server with
                 // the report. The preview stream above only serves the displayed image.
                 using (var memStream = new MemoryStream())
+                using (var photo = file.GetStream())
                 {
-                    file.GetStream().CopyTo(memStream);
+                    photo.CopyTo(memStream);
                     Incidence.Image = memStream.ToArray();
                 }
                 // Resets IsBusy even though this method never sets it.

@@ -167,9 +167,9 @@ namespace SyvaNix.ViewModels
 
             SendCommand = new DelegateCommand(async() =>
             {
-                // Runs only when at least one product is selected; otherwise the user gets an
-                // alert and nothing is sent.
-                if (ProductSupllie.Any(p => p.IsSelected == true) != true)
+                // Runs only when at least one product is selected; otherwise, or while no list is
+                // loaded, the user gets an alert and nothing is sent.
+                if (ProductSupllie?.Any(p => p.IsSelected == true) != true)
                 {
                     await _pageDialogService.DisplayAlertAsync("", AppResources.SelectProduct,"Ok");
                 }
@@ -212,9 +212,8 @@ namespace SyvaNix.ViewModels
                 ObservableCollection<ProductSupplie> product = rest.Data.ProductSupplieList.OrderByDescending(x => x.ProductDescription).ToObservableCollection();
                 ObservableCollection<ProductSupplie> products = new ObservableCollection<ProductSupplie>();
 
-                // Takes the first description containing "10". If none matches, A10 is null: null
-                // is added to the list and Remove does nothing. A description that is null throws
-                // here.
+                // Takes the first description containing "10". If none matches, A10 is null and
+                // is left out of the list below. A description that is null throws here.
                 var A10 = product.FirstOrDefault(c => c.ProductDescription.Contains("10"));
                 products.Add(A10);
                 product.Remove(A10);
@@ -226,13 +225,12 @@ namespace SyvaNix.ViewModels
                 product.Remove(A20);
                 
                 // Only one further product is kept; any others left in the sorted list are
-                // dropped. If none are left, null is added.
+                // dropped. Slots that found no product stay empty and are left out.
                 products.Add(product.FirstOrDefault());
 
-                ProductSupllie = products;
+                ProductSupllie = products.Where(p => p != null).ToObservableCollection();
                 shippingFare = rest.Data.ShippingFare;
-                // The list is always the three-slot collection built above, so this count is 3
-                // even when some slots hold null.
+                // The list holds up to the three products picked above.
                 IsListVisible = ProductSupllie != null && ProductSupllie.Count > 0;
                 // Pull-to-refresh is on only while there is nothing to show, the inverse of
                 // IsListVisible.

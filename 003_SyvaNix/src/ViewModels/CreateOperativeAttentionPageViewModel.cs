@@ -811,8 +811,9 @@ namespace SyvaNix.ViewModels
                 // The bytes are read here with a second GetStream call, which is separate from the
                 // preview stream. They become the image payload of the incidence.
                 using (var memoryStream = new MemoryStream())
+                using (var photo = file.GetStream())
                 {
-                    file.GetStream().CopyTo(memoryStream);
+                    photo.CopyTo(memoryStream);
                     Incidence.ImageFile = memoryStream.ToArray();
                 }
 

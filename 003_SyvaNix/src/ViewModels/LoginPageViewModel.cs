@@ -133,19 +133,26 @@ namespace SyvaNix.ViewModels
                 PromptResult result = await _userDialogs.PromptAsync(msg: response, title: AppResources.RememberPassword,
                 okText: "Ok", cancelText: AppResources.Cancel, placeholder: "", inputType: InputType.Number);
 
-                // A cancelled prompt does nothing. Calls made here are not wrapped in RunSafe, so
-                // an exception from ForgotPassword is not caught in this method.
+                // A cancelled prompt does nothing. A failed request shows the unknown error, as
+                // RunSafe does.
                 if (result.Ok)
                 {
-                    var answer = await ApiManager.ForgotPassword(result.Text);
+                    try
+                    {
+                        var answer = await ApiManager.ForgotPassword(result.Text);
 
-                    if (answer.IsSuccessStatusCode)
-                    {
-                        await _pageDialogService.DisplayAlertAsync("", AppResources.SendNewPasswordSms, "Ok");
+                        if (answer.IsSuccessStatusCode)
+                        {
+                            await _pageDialogService.DisplayAlertAsync("", AppResources.SendNewPasswordSms, "Ok");
+                        }
+                        else
+                        {
+                            await UserDialogs.Instance.AlertAsync(AppResources.WrongDataMesssage, AppResources.ErrorSendNewPasswordSms, "Ok");
+                        }
                     }
-                    else
+                    catch (Exception)
                     {
-                        await UserDialogs.Instance.AlertAsync(AppResources.WrongDataMesssage, AppResources.ErrorSendNewPasswordSms, "Ok");
+                        await UserDialogs.Instance.AlertAsync(Config.ErrorUnknownMessage, Config.AppName, "Ok");
                     }
                 }
             });
@@ -209,6 +216,7 @@ namespace SyvaNix.ViewModels
             }
             catch (Exception exce)
             {
+                await UserDialogs.Instance.AlertAsync(Config.ErrorUnknownMessage, Config.AppName, "Ok");
             }
 
         }

@@ -353,8 +353,8 @@ namespace SyvaNix.ViewModels
             {
                 await _pageDialogService.DisplayAlertAsync("", AppResources.ServerMessageError, "Ok");
             }
-            // Reached only if the API call and dialogs do not throw; an exception leaves IsBusy
-            // true and blocks later sends and searches.
+            // Reached only if the API call and dialogs do not throw; on an exception RunSafe,
+            // which runs this, clears IsBusy.
             IsBusy = false;
         }
         public async Task SendAsyncDefault()
@@ -393,9 +393,8 @@ namespace SyvaNix.ViewModels
                 return;
             }
             IsBusy = true;
-            // Lower-casing both sides makes the match case-insensitive. Each field is lower-cased
-            // without a null check, so a branch with a null code, address, postal code or city
-            // throws here.
+            // Lower-casing both sides makes the match case-insensitive. A branch's null code,
+            // address, postal code or city matches nothing.
             string text = SearchText?.ToLower().Trim();
             if (string.IsNullOrEmpty(text))
             {
@@ -405,8 +404,8 @@ namespace SyvaNix.ViewModels
             }
             else
             {
-                var result = BankOfficeList.Where(c => c.OfficeCode.ToLower().Contains(text) || c.Address.ToLower().Contains(text)
-                || c.PostalCode.ToLower().Contains(text) || c.City.ToLower().Contains(text));
+                var result = BankOfficeList.Where(c => c.OfficeCode?.ToLower().Contains(text) == true || c.Address?.ToLower().Contains(text) == true
+                || c.PostalCode?.ToLower().Contains(text) == true || c.City?.ToLower().Contains(text) == true);
                 // Only the first PageSize matches are shown. With PageSize 10 and 25 matches, 15
                 // are left out.
                 BankOfficeListPaging = result.Take(PageSize).ToObservableCollection();

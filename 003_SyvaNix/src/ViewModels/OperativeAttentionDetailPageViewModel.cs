@@ -93,11 +93,10 @@ namespace SyvaNix.ViewModels
             {
                 // The "data" parameter must be a boxed int; any other type makes this cast throw.
                 TicketId = (int)parameters["data"];
-                // An id of zero is treated as "no ticket" and nothing is loaded. The load is not
-                // awaited, so OnNavigatedTo returns before the data arrives, and this path does
-                // not go through RunSafe.
+                // An id of zero is treated as "no ticket" and nothing is loaded. The load runs
+                // through GetDataCommand, so a failure shows the unknown error.
                 if (TicketId != 0)
-                    LoadDetail(TicketId);
+                    GetDataCommand.Execute();
             }
         }
 

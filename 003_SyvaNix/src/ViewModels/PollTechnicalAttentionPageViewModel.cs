@@ -137,7 +137,7 @@ namespace SyvaNix.ViewModels
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
                 IsExpiredSession = true;
-
+            IsBusy = false;
         }
         public void OnNavigatedFrom(INavigationParameters parameters) { }
 

@@ -168,7 +168,7 @@ namespace SyvaNix.ViewModels
 			try
 			{
 				// The API returns a list; only its first element is shown, and an empty list
-				// throws and is swallowed below.
+				// throws and shows the server error below.
 				var responseMessage = await _apiManager.GetSuppliesRequestDetail(param);
 				if (responseMessage.IsSuccessStatusCode)
 				{
@@ -206,8 +206,8 @@ namespace SyvaNix.ViewModels
 					ListHeight = 32 * ProductList.Count;
 					ProductList.ForEach(c =>
 					{
-						// Trims names in place on the loaded objects; a null name throws and is
-						// swallowed below.
+						// Trims names in place on the loaded objects; a null name throws and shows
+						// the server error below.
 						c.ProductName = c.ProductName.Trim();
 					});
 				}
@@ -222,6 +222,7 @@ namespace SyvaNix.ViewModels
 			}
 			catch (Exception)
 			{
+				await _pageDialogService.DisplayAlertAsync(String.Empty, AppResources.ServerMessageError, "Ok");
 			}
 		}
 

@@ -449,8 +449,9 @@ namespace SyvaNix.ViewModels
                 // The raw bytes are copied into the ticket here, in the same step as the display
                 // item, so both lists grow together and stay index-aligned for removal.
                 using (var memoryStream = new MemoryStream())
+                using (var photo = file.GetStream())
                 {
-                    file.GetStream().CopyTo(memoryStream);
+                    photo.CopyTo(memoryStream);
                     Ticket.Photos.Add(memoryStream.ToArray());
                 }
 

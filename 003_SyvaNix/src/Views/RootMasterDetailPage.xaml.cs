@@ -109,9 +109,9 @@ namespace SyvaNix.Views
                 if (currentNavigationPage == null || (currentNavigationPage.Navigation.NavigationStack.Count == 1
                     && currentNavigationPage.Navigation.ModalStack.Count == 0))
                 {
-                    // When the tracked position is Login, back asks whether to exit; any other
+                    // When the tracked position is Home, back asks whether to exit; any other
                     // root page goes home instead.
-                    if (NavPosition.Instance.CurrentPage == AppPage.Login)
+                    if (NavPosition.Instance.CurrentPage == AppPage.Home)
                     {
                         // DisplayAlert is awaited inside the posted action because
                         // OnBackButtonPressed must return synchronously. Returning true stops the
