@@ -213,7 +213,7 @@ namespace SyvaNix.Tests
 
         public void Dispose()
         {
-            server.StopAsync().Wait();
+            StopServer();
             ((IDisposable)server).Dispose();
             Directory.Delete(DataFolder, true);
         }
