@@ -140,8 +140,6 @@ namespace SyvaNix
         {
             var payload = result.notification.payload;
             var data = payload.additionalData;
-            var body = payload.body;
-            var actionID = result.action.actionID;
 
             // Notifications without NotificationType, or with an unlisted type, are ignored.
             if (data != null && data.ContainsKey("NotificationType"))

@@ -119,11 +119,9 @@ namespace SyvaNix.ViewModel
                     // AnnualInterest is a percentage, so 5 becomes 0.05.
                     var interest = payment.AnnualInterest / 100d;
 
-                    var amount = amountDou;
-
                     // The merchant fee is the whole amount times the rate, not per month: 300 at 5
                     // gives 15.
-                    payment.ImportMensualCommerce = Convert.ToString(Math.Round(amount * interest, 2));
+                    payment.ImportMensualCommerce = Convert.ToString(Math.Round(amountDou * interest, 2));
                 }
 
                 // Plans whose monthly amount is below 30.05 are dropped. With 90.15 only plans of

@@ -183,12 +183,8 @@ namespace SyvaNix.ViewModels
             if (IsBusy)
                 return;
 
-            NavigationParameters parameters2 = new NavigationParameters();
-            parameters2.Add("ProductIds", ProductIds);
-
-            // Both names refer to the same parameters object, so ProductIds and
-            // ShippingInformation travel together.
-            NavigationParameters parameters = parameters2;
+            NavigationParameters parameters = new NavigationParameters();
+            parameters.Add("ProductIds", ProductIds);
             parameters.Add("ShippingInformation", ShippingInformation);
             await _navigationService.NavigateAsync(new Uri("ConfirmationShippingPage", UriKind.Relative), parameters, false, true);
 

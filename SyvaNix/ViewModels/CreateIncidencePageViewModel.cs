@@ -621,13 +621,12 @@ namespace SyvaNix.ViewModels
 
                     // The photo is requested at 50 percent compression quality and a small size to
                     // keep the upload small.
-                    var takenPhoto = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions()
+                    file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions()
                     {
                         CompressionQuality = 50,
                         PhotoSize = PhotoSize.Small,
                         CustomPhotoSize = 20
                     });
-                    file = takenPhoto;
                 }
                 else if (action == AppResources.Gallery)
                 {
@@ -636,13 +635,12 @@ namespace SyvaNix.ViewModels
                         await _pageDialogService.DisplayAlertAsync("Brivetro Zona Comercios", AppResources.AccessGalleryError, "Ok");
                         return;
                     }
-                    var galeryPhoto = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions()
+                    file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions()
                     {
                         CompressionQuality = 50,
                         PhotoSize = PhotoSize.Small,
                         CustomPhotoSize = 20
                     });
-                    file = galeryPhoto;
                 }
 
                 if (file == null)

@@ -748,7 +748,7 @@ namespace SyvaNix.ViewModels
             {
                 // A null result means the sheet was closed without a choice. Any other button
                 // besides Camera and Gallery leaves file null, and the method returns below.
-                var source = await (Application.Current as SyvaNix.App).MainPage.DisplayActionSheet(AppResources.SelectImages, "OK", null, AppResources.Camera, AppResources.Gallery);
+                var source = await Application.Current.MainPage.DisplayActionSheet(AppResources.SelectImages, "OK", null, AppResources.Camera, AppResources.Gallery);
 
                 MediaFile file = null;
 

@@ -127,10 +127,9 @@ namespace SyvaNix.ViewModels
 
             ForgotPasswordCommand = new DelegateCommand(async () =>
             {
-                var response = string.Format(AppResources.InsertUser);
                 // The prompt uses a numeric keypad, so the user identifier typed here is expected
                 // to be digits.
-                PromptResult result = await _userDialogs.PromptAsync(msg: response, title: AppResources.RememberPassword,
+                PromptResult result = await _userDialogs.PromptAsync(msg: string.Format(AppResources.InsertUser), title: AppResources.RememberPassword,
                 okText: "Ok", cancelText: AppResources.Cancel, placeholder: "", inputType: InputType.Number);
 
                 // A cancelled prompt does nothing. A failed request shows the unknown error, as

@@ -175,9 +175,8 @@ namespace SyvaNix.ViewModels
 
                 // No parameters are sent to the introduction page; the absolute URI replaces the
                 // whole navigation stack, so back cannot return into the session.
-                INavigationParameters pushParams = null;
                 await _navigationService.NavigateAsync(
-                    new Uri("Renlevex://ZonaComercios/NavigationPage/IntroductionPage", UriKind.Absolute), pushParams);
+                    new Uri("Renlevex://ZonaComercios/NavigationPage/IntroductionPage", UriKind.Absolute), null);
             }
 
             else if (response.StatusCode == HttpStatusCode.Unauthorized)

@@ -222,8 +222,7 @@ namespace SyvaNix.ViewModels
 
 				// Replaces the whole ShippingInformation object, so a terminal model picked before
 				// this call completes is lost.
-				var response = await Task.Run(() => JsonConvert.DeserializeObject<ConsumableOrderShipmentViewModel>(responseContent));
-				ShippingInformation = response;
+				ShippingInformation = await Task.Run(() => JsonConvert.DeserializeObject<ConsumableOrderShipmentViewModel>(responseContent));
 			}
 			else if (responseMessage.StatusCode == HttpStatusCode.Unauthorized)
 			{

@@ -409,9 +409,7 @@ namespace SyvaNix.ViewModels
                         PhotoSize = PhotoSize.Small,
                         CustomPhotoSize = 20,
                     };
-                    var takeImage = await CrossMedia.Current.TakePhotoAsync(mediaOption);
-                    
-                    file = takeImage;
+                    file = await CrossMedia.Current.TakePhotoAsync(mediaOption);
                 }
                 else if (action == AppResources.Gallery)
                 {
@@ -426,8 +424,7 @@ namespace SyvaNix.ViewModels
                         PhotoSize = PhotoSize.Small,
                         CustomPhotoSize = 20,
                     };
-                    var selectedImage = await CrossMedia.Current.PickPhotoAsync(mediaOption, CancellationToken.None);
-                    file = selectedImage;
+                    file = await CrossMedia.Current.PickPhotoAsync(mediaOption, CancellationToken.None);
                 }
 
                 // A null file means the user backed out of the camera or gallery, so nothing is

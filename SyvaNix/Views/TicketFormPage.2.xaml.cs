@@ -188,7 +188,7 @@ namespace SyvaNix.Views
         private static string TranslateText(string key)
         {
             // ProvideValue receives null because no XAML service provider exists here.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }
