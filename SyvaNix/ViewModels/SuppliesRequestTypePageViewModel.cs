@@ -189,11 +189,11 @@ namespace SyvaNix.ViewModels
 			// Any TypeId other than 1 or 2 does nothing.
 			switch (selected.TypeId)
 			{
-				case 1:
+				case (int)RequestTypeEnum.Office:
 					await RunSafe(SendOfficePage());
 					break;
 
-				case 2:
+				case (int)RequestTypeEnum.Courier:
 					await RunSafe(SendShippingInformationPage());
 					break;
 			}
@@ -253,8 +253,8 @@ namespace SyvaNix.ViewModels
 			}
 
 			// Each entry carries its own cost: totalOffice for pickup and total for delivery.
-			_listSuppliesRequestType.Add(new SuppliesRequestType { TypeId = 1, TypeDescription = AppResources.OptionTypeOffice, Total = totalOffice, LabelMessage = AppResources.LabelMessageCostOffice });
-			_listSuppliesRequestType.Add(new SuppliesRequestType { TypeId = 2, TypeDescription = AppResources.OptionTypeRequest, Total = total, LabelMessage = AppResources.LabelMessageCostShipping });
+			_listSuppliesRequestType.Add(new SuppliesRequestType { TypeId = (int)RequestTypeEnum.Office, TypeDescription = AppResources.OptionTypeOffice, Total = totalOffice, LabelMessage = AppResources.LabelMessageCostOffice });
+			_listSuppliesRequestType.Add(new SuppliesRequestType { TypeId = (int)RequestTypeEnum.Courier, TypeDescription = AppResources.OptionTypeRequest, Total = total, LabelMessage = AppResources.LabelMessageCostShipping });
 			ListSuppliesRequestType = _listSuppliesRequestType;
 			IsListVisible = ListSuppliesRequestType != null && ListSuppliesRequestType.Count > 0;
 			// Pull to refresh is turned on only when the list is empty, which never happens after

@@ -30,7 +30,7 @@ namespace SyvaNix.Views
             {
                 // Index 13 in the side menu means logout, so it never reaches GetNavigationId even
                 // though that method also maps 13.
-                if (e.Index != 13)
+                if (e.Index != (int)AppPage.Logout)
                     (this.BindingContext as RootMasterDetailPageViewModel).NavigateCommand.Execute(GetNavigationId(e.Index));
                 else
                     (this.BindingContext as RootMasterDetailPageViewModel).LogoutCommand.Execute();
@@ -45,40 +45,40 @@ namespace SyvaNix.Views
         {
             switch (Index)
             {
-                case 0:
+                case (int)AppPage.Home:
                     return @"NavigationPage/HomePage";
 
-                case 1:
+                case (int)AppPage.Incidences:
                     return @"NavigationPage/IncidentPage";
 
-                case 4:
+                case (int)AppPage.FAQ:
                     return @"NavigationPage/FAQPage";
 
-                case 5:
+                case (int)AppPage.OperativeConsults:
                     return @"NavigationPage/OperativeAttentionPage";
 
-                case 6:
+                case (int)AppPage.TechnisianValidation:
                     return @"NavigationPage/ValidateTechnicianPage";
 
-                case 7:
+                case (int)AppPage.Users:
                     return @"NavigationPage/UsersPage";
 
-                case 8:
+                case (int)AppPage.Messages:
                     return @"NavigationPage/MessagePage";
 
-                case 9:
+                case (int)AppPage.SuppliesRequests:
                     return @"NavigationPage/SuppliesRequestPage";
 
-                case 11:
+                case (int)AppPage.FlexiPayment:
                     return @"NavigationPage/FlexiPaymentSimulatorPage";
 
-                case 12:
+                case (int)AppPage.Manuals:
                     return @"NavigationPage/ManualsPage";
 
-                case 13:
+                case (int)AppPage.Logout:
                     return @"NavigationPage/ManualsPage";
 
-                case 17:
+                case (int)AppPage.Tickets:
                     return @"NavigationPage/TicketPage";
 
                 default:
