@@ -182,7 +182,7 @@ namespace SyvaNix.ViewModel
                 // first-seen order.
                 IEnumerable<Grouping<string, FaqViewModel>> sortedData = (await Task.Run(() => { return JsonConvert.DeserializeObject<RootObjectList<FaqViewModel>>(resp); }))
                                                           .Data.OrderBy(data => data.Category).GroupBy(data => data.Category)
-                                                          .Select(contactGroup => new Grouping<string, FaqViewModel>(contactGroup.Key, contactGroup));
+                                                          .Select(categoryGroup => new Grouping<string, FaqViewModel>(categoryGroup.Key, categoryGroup));
 
                 FAQList = new ObservableCollection<Grouping<string, FaqViewModel>>(sortedData);
                 // Hides the list when the server returns no FAQs, so an empty screen is not shown

@@ -75,7 +75,7 @@ namespace SyvaNix.ViewModels
             });
         }
 
-        public void ProcessPaymentAsync()
+        public void ProcessPayment()
         {
             // Repeats the key once per id, each followed by "&"; ids 3 and 7 give
             // "ProductsIds=3&ProductsIds=7&", so UserId follows with no extra separator.
@@ -105,7 +105,7 @@ namespace SyvaNix.ViewModels
             // page is launched.
             if (IsBusy)
                 return;
-            this.ProcessPaymentAsync();
+            this.ProcessPayment();
             IsBusy = false;
         }
 

@@ -209,24 +209,24 @@ namespace SyvaNix.ViewModels
                 RootObject<ProductList> rest = await Task.Run(() => JsonConvert.DeserializeObject<RootObject<ProductList>>(resp));
                 // Sorted by description, descending, so each FirstOrDefault below takes the
                 // highest-sorting match and the final pick is the first item left after removals.
-                ObservableCollection<ProductSupplie> product = rest.Data.ProductSupplieList.OrderByDescending(x => x.ProductDescription).ToObservableCollection();
+                ObservableCollection<ProductSupplie> sortedProducts = rest.Data.ProductSupplieList.OrderByDescending(x => x.ProductDescription).ToObservableCollection();
                 ObservableCollection<ProductSupplie> products = new ObservableCollection<ProductSupplie>();
 
                 // Takes the first description containing "10". If none matches, A10 is null and
                 // is left out of the list below. A description that is null throws here.
-                var A10 = product.FirstOrDefault(c => c.ProductDescription.Contains("10"));
+                var A10 = sortedProducts.FirstOrDefault(c => c.ProductDescription.Contains("10"));
                 products.Add(A10);
-                product.Remove(A10);
+                sortedProducts.Remove(A10);
                 
                 // Runs after A10 is removed, so an item already taken is not picked again. A
                 // description containing both "10" and "20" goes to the first slot.
-                var A20 = product.FirstOrDefault(c => c.ProductDescription.Contains("20"));
+                var A20 = sortedProducts.FirstOrDefault(c => c.ProductDescription.Contains("20"));
                 products.Add(A20);
-                product.Remove(A20);
+                sortedProducts.Remove(A20);
                 
                 // Only one further product is kept; any others left in the sorted list are
                 // dropped. Slots that found no product stay empty and are left out.
-                products.Add(product.FirstOrDefault());
+                products.Add(sortedProducts.FirstOrDefault());
 
                 ProductSupllie = products.Where(p => p != null).ToObservableCollection();
                 shippingFare = rest.Data.ShippingFare;

@@ -87,17 +87,17 @@ namespace SyvaNix.ViewModels
             set => SetProperty(ref _termAndCondition, value);
         }
       
-        private bool _isFromLogginExpired;
+        private bool _isFromSessionExpired;
         public bool IsFromSessionExpired
         {
-            get { return _isFromLogginExpired; }
+            get { return _isFromSessionExpired; }
             set
             {
 
-                if (_isFromLogginExpired == value)
+                if (_isFromSessionExpired == value)
                     return;
 
-                _isFromLogginExpired = value; OnPropertyChanged();
+                _isFromSessionExpired = value; OnPropertyChanged();
             }
         }
 
