@@ -80,7 +80,7 @@ namespace SyvaNix.ViewModels
             // Repeats the key once per id, each followed by "&"; ids 3 and 7 give
             // "ProductsIds=3&ProductsIds=7&", so UserId follows with no extra separator.
             string productIdsUrlParams = ProductIds.Aggregate("", (current, productId) => current + $"ProductsIds={productId}&");
-            var baseUrl = $"{Config.UrlRoot}{"payment/index"}";
+            var baseUrl = $"{Config.UrlRoot}payment/index";
             // The typed values are URL encoded, so spaces, "&" or "#" in address fields stay
             // part of their value.
             var urlParams = $"?{productIdsUrlParams}" +
