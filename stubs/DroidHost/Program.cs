@@ -1,4 +1,4 @@
-// Host stand-in: Xamarin.Forms on Android, loading the app's renderers (README's example for 004_SyvaNixDroid).
+// Host stand-in: Xamarin.Forms on Android, loading the app's renderers (README's example for SyvaNix.Droid).
 // It registers the renderers from the app's ExportRenderer attributes, as Forms.Init does, creates each control's
 // renderer, hands it the element and plays the sign-in form; after each step it prints what the element and the
 // native view hold.
