@@ -114,7 +114,7 @@ namespace SyvaNix.Droid
          ActualText = textChangedEventArgs.Text.ToString();
       }
 
-      private void EditTextOnFocusChanged(object sender, Android.Views.View.FocusChangeEventArgs textChangedEventArgs)
+      private void EditTextOnFocusChanged(object sender, Android.Views.View.FocusChangeEventArgs focusChangeEventArgs)
       {
          // Fires on both gaining and losing focus; before any typing ActualText is null.
          Element.Text = ActualText;
